@@ -172,7 +172,7 @@ namespace ClickerSouls
             g.FillPolygon(Brush, new[] { new PointF(x1, y1), new PointF(x2, y2), new PointF(x3, y3) });
         }
 
-        public static void Poly(Graphics g, Color c, PointF[] pts)
+        public static void Poly(Graphics g, Color c, params PointF[] pts)
         {
             Brush.Color = c;
             g.FillPolygon(Brush, pts);
