@@ -13,8 +13,8 @@ namespace ClickerSouls
     internal partial class GameWindow
     {
         static readonly string[] BarNames = { "Upgrades", "Equipment", "Paths", "Prestige", "Shop" };
-        const float RowH = 22f, BagTop = 130f;
-        const int BagRows = 8;
+        const float RowH = 22f, BagTop = 150f;
+        const int BagRows = 7;
 
         internal Panel _panel = Panel.None;
         int _bagScroll;
@@ -140,7 +140,7 @@ namespace ClickerSouls
                 if (St.Equipped[s] != null) ItemLine(St.Equipped[s], 70, s * RowH + 4);
             }
             Line("Moves: " + string.Join(", ", Array.ConvertAll(St.AttackStyles, Loot.StyleName)), Ui.Ink, 8, 5 * RowH + 6);
-            Line("Bag " + N(St.Inventory.Count) + "/" + N(GameState.InventoryCap), Ui.GoldDim, 8, BagTop - 14);
+            Line("Bag " + N(St.Inventory.Count) + "/" + N(GameState.InventoryCap), Ui.GoldDim, 8, BagTop - 16);
             int most = Math.Max(0, St.Inventory.Count - BagRows);
             if (Button(In(Ui.PanelW - 70, BagTop - 18, 28, 16), "\u25B2", Ui.Ink)) _bagScroll--;
             if (Button(In(Ui.PanelW - 38, BagTop - 18, 28, 16), "\u25BC", Ui.Ink)) _bagScroll++;

@@ -52,7 +52,7 @@ namespace ClickerSouls
         protected override void OnPaint(PaintEventArgs e)
         {
             using (Graphics g = Graphics.FromImage(_frame)) DrawFrame(g);
-            e.Graphics.InterpolationMode = InterpolationMode.HighQualityBilinear;
+            e.Graphics.InterpolationMode = InterpolationMode.Bilinear;
             e.Graphics.DrawImage(_frame, new Rectangle(0, 0, Art.W, Art.H));
         }
 
