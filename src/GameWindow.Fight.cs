@@ -71,14 +71,14 @@ namespace ClickerSouls
             float bx = Art.BossX;
             if (Art.StyleSlashes(s))
                 AddFx(0.3f, (g, life) => Art.DrawSlash(g, bx - 12, Art.Feet - 62, Art.SlashAngle(s), 42, life, Art.SlashSpread(s), c));
-            AddFx(0.45f, (g, life) => Art.DrawImpact(g, bx - 6, Art.Feet, s, el, life, crit, crit ? 1.3f : 1f));
+            AddFx(0.45f, (g, life) => Art.DrawImpact(g, bx - 6, Art.Feet, s, el, life, crit, Art.StyleWeight(s) * (crit ? 1.3f : 1f)));
             if (Art.StyleShocks(s)) AddFx(0.6f, (g, life) => Art.DrawShock(g, bx, Art.Feet, life, c));
             if (St.ShowDamage)
             {
                 string n = Num.Fmt(_perMark) + (crit ? "!" : "");
                 float nx = bx - 20 + (float)St.Rng.NextDouble() * 30;
                 AddFx(0.9f, (g, life) => DrawText(g, n, crit ? Big : Small,
-                    Color.FromArgb((int)(255 * life), crit ? Ui.Gold : Ui.Ink), nx, Art.Feet - 150 - (1 - life) * 30));
+                    Color.FromArgb((int)(255 * life), crit ? Ui.Gold : Ui.Ink), nx, Art.Feet - 200 - (1 - life) * 30));
             }
             if (St.BossHp <= 0) { _phase = Phase.Dying; _phaseT = 0f; _flash = 1f; _bossAtk = -1f; }
         }

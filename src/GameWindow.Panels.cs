@@ -33,7 +33,7 @@ namespace ClickerSouls
             Widgets();
             _at = null;
             if (St.InfiniteGold && St.Gold < GameState.GoldFloor) St.Gold = GameState.GoldFloor;
-            if (_used || PanelRect.Contains(x, y) && _panel != Panel.None || y >= Ui.BarY) return;
+            if (_used || (_panel != Panel.None && PanelRect.Contains(x, y)) || y >= Ui.BarY) return;
             if (_phase == Phase.Fight) Strike();
         }
 
