@@ -68,15 +68,14 @@ namespace ClickerSouls
             bool crit = _crit;
             Essence el = St.StrikeElement;
             Color c = el == Essence.None ? Color.FromArgb(226, 232, 244) : Essences.Glow(el);
-            float bx = Art.BossX;
             if (Art.StyleSlashes(s))
-                AddFx(0.3f, (g, life) => Art.DrawSlash(g, bx - 12, Art.Feet - 62, Art.SlashAngle(s), 42, life, Art.SlashSpread(s), c));
-            AddFx(0.45f, (g, life) => Art.DrawImpact(g, bx - 6, Art.Feet, s, el, life, crit, Art.StyleWeight(s) * (crit ? 1.3f : 1f)));
-            if (Art.StyleShocks(s)) AddFx(0.6f, (g, life) => Art.DrawShock(g, bx, Art.Feet, life, c));
+                AddFx(0.3f, (g, life) => Art.DrawSlash(g, Art.BossX - 12, Art.Feet - 62, Art.SlashAngle(s), 42, life, Art.SlashSpread(s), c));
+            AddFx(0.45f, (g, life) => Art.DrawImpact(g, Art.BossX - 6, Art.Feet, s, el, life, crit, Art.StyleWeight(s) * (crit ? 1.3f : 1f)));
+            if (Art.StyleShocks(s)) AddFx(0.6f, (g, life) => Art.DrawShock(g, Art.BossX, Art.Feet, life, c));
             if (St.ShowDamage)
             {
                 string n = Num.Fmt(_perMark) + (crit ? "!" : "");
-                float nx = bx - 20 + (float)St.Rng.NextDouble() * 30;
+                float nx = Art.BossX - 20 + (float)St.Rng.NextDouble() * 30;
                 AddFx(0.9f, (g, life) => DrawText(g, n, crit ? Big : Small,
                     Color.FromArgb((int)(255 * life), crit ? Ui.Gold : Ui.Ink), nx, Art.Feet - 200 - (1 - life) * 30));
             }
@@ -131,8 +130,11 @@ namespace ClickerSouls
                     _phase = Phase.Fight; _phaseT = 0f; _bossWait = 2.5f;
                     break;
             }
-            if (St.InfiniteGold && St.Gold < GameState.GoldFloor) St.Gold = GameState.GoldFloor;
+            KeepGoldFloor();
         }
+
+        // While infinite gold is on, gold never falls below the floor, whatever was bought.
+        void KeepGoldFloor() { if (St.InfiniteGold && St.Gold < GameState.GoldFloor) St.Gold = GameState.GoldFloor; }
 
         // Every few seconds the boss winds up and strikes; the blow lands on the raised guard
         // and hurts nobody, since the run has no player health.

@@ -32,7 +32,7 @@ namespace ClickerSouls
             _used = false;
             Widgets();
             _at = null;
-            if (St.InfiniteGold && St.Gold < GameState.GoldFloor) St.Gold = GameState.GoldFloor;
+            KeepGoldFloor();
             if (_used || (_panel != Panel.None && PanelRect.Contains(x, y)) || y >= Ui.BarY) return;
             if (_phase == Phase.Fight) Strike();
         }
