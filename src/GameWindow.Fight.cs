@@ -101,6 +101,8 @@ namespace ClickerSouls
             }
             bool melee = _atkT >= 0 && !Art.IsCast(_style);
             _close = Math.Max(0f, Math.Min(1f, _close + dt * (melee ? 8f : -2.5f)));
+            // The guard is up while the boss's blow comes in, and lowers once it has passed.
+            _guard = Math.Max(0f, Math.Min(1f, _guard + dt * (_bossAtk > 0.3f && _bossAtk < 0.8f ? 6f : -4f)));
             for (int i = _fx.Count - 1; i >= 0; i--) if ((_fx[i].Age += dt) >= _fx[i].Dur) _fx.RemoveAt(i);
             switch (_phase)
             {
@@ -154,7 +156,6 @@ namespace ClickerSouls
                 float kx = KnightX;
                 AddFx(0.5f, (g, life) => Art.DrawBossBlow(g, kx, Art.Feet, kind, Bosses.Element(kind), life));
             }
-            _guard = Math.Max(0f, Math.Min(1f, _guard + dt * (_bossAtk > 0.3f && _bossAtk < 0.8f ? 6f : -4f)));
             if (_bossAtk >= 1f) { _bossAtk = -1f; _bossWait = 3f + (float)St.Rng.NextDouble() * 2.5f; }
         }
 
