@@ -45,7 +45,9 @@ namespace ClickerSouls
         internal static RectangleF In(float x, float y, float w, float h) { return new RectangleF(Ui.PanelX + x, Ui.PanelY + Ui.HeadH + y, w, h); }
         // Where the panels' buttons sit, shared by the drawing and the clicking.
         internal static RectangleF Row(int i) { return In(16, 16 + i * 36, 260, 28); }
-        internal static RectangleF UpgradeBuy(int i) { float h = (Ui.PanelH - Ui.HeadH) / Upgrades.All.Length; return In(Ui.PanelW - 136, i * h + 6, 124, h - 12); }
+        // The upgrade rows share the panel's height below the title strip evenly.
+        static float UpgradeRowH { get { return (Ui.PanelH - Ui.HeadH) / Upgrades.All.Length; } }
+        internal static RectangleF UpgradeBuy(int i) { return In(Ui.PanelW - 136, i * UpgradeRowH + 6, 124, UpgradeRowH - 12); }
         internal static RectangleF BagEquip(int row) { return In(Ui.PanelW - 150, BagTop + row * RowH + 2, 56, RowH - 4); }
         internal static RectangleF BagSell(int row) { return In(Ui.PanelW - 88, BagTop + row * RowH + 2, 80, RowH - 4); }
         internal static RectangleF ShopBuy(int i) { return In(Ui.PanelW - 140, 14 + i * 56, 130, 30); }
@@ -108,7 +110,7 @@ namespace ClickerSouls
 
         void UpgradesPanel()
         {
-            float h = (Ui.PanelH - Ui.HeadH) / Upgrades.All.Length;
+            float h = UpgradeRowH;
             for (int i = 0; i < Upgrades.All.Length; i++)
             {
                 UpgradeDef d = Upgrades.All[i];
