@@ -106,8 +106,6 @@ namespace ClickerSouls
         // A line of small text at x, y inside the open panel, below its title strip.
         void Line(string s, Color c, float x, float y) { Label(s, Small, c, Ui.PanelX + x, Ui.PanelY + Ui.HeadH + y); }
 
-        static string N(long v) { return v.ToString(CultureInfo.InvariantCulture); }
-
         void UpgradesPanel()
         {
             float h = UpgradeRowH;
@@ -116,7 +114,7 @@ namespace ClickerSouls
                 UpgradeDef d = Upgrades.All[i];
                 double cost = St.UpCost(d);
                 bool maxed = St.Maxed(d), poor = St.Gold < cost;
-                Line(d.Name + "  Lv " + N(St.Lvl(d.Key)), Ui.Ink, 14, i * h + 7);
+                Line(d.Name + "  Lv " + Num.Full(St.Lvl(d.Key)), Ui.Ink, 14, i * h + 7);
                 Line(d.Desc, Ui.Ash, 14, i * h + 21);
                 string why = maxed ? "maxed" : (poor ? "need " : "") + Num.Fmt(cost) + " gold";
                 if (Button(UpgradeBuy(i), why, maxed || poor ? Ui.Ash : Ui.Gold) && !maxed && !poor)
@@ -142,7 +140,7 @@ namespace ClickerSouls
                 if (St.Equipped[s] != null) ItemLine(St.Equipped[s], 70, s * RowH + 4);
             }
             Line("Moves: " + string.Join(", ", Array.ConvertAll(St.AttackStyles, Loot.StyleName)), Ui.Ink, 8, 5 * RowH + 6);
-            Line("Bag " + N(St.Inventory.Count) + "/" + N(GameState.InventoryCap), Ui.GoldDim, 8, BagTop - 16);
+            Line("Bag " + Num.Full(St.Inventory.Count) + "/" + Num.Full(GameState.InventoryCap), Ui.GoldDim, 8, BagTop - 16);
             int most = Math.Max(0, St.Inventory.Count - BagRows);
             if (Button(In(Ui.PanelW - 70, BagTop - 18, 28, 16), "\u25B2", Ui.Ink)) _bagScroll--;
             if (Button(In(Ui.PanelW - 38, BagTop - 18, 28, 16), "\u25BC", Ui.Ink)) _bagScroll++;
@@ -153,7 +151,7 @@ namespace ClickerSouls
                 float y = BagTop + row * RowH;
                 ItemLine(it, 8, y);
                 if (Button(BagEquip(row), "Equip", Ui.Ink)) { St.Equip(it); return; }
-                if (Button(BagSell(row), "Sell " + N(St.SellValue(it)), Ui.Soul)) { St.Sell(it); return; }
+                if (Button(BagSell(row), "Sell " + Num.Full(St.SellValue(it)), Ui.Soul)) { St.Sell(it); return; }
             }
         }
 
@@ -189,13 +187,14 @@ namespace ClickerSouls
         }
 
         // A row of colour swatches; a locked one shows the stage that opens it and cannot be picked.
-        int Swatches(string title, int set, int count, int chosen, Func<int, Color> main, Func<int, Color> trim, Func<int, int> unlock)
+        // Whether it is open is the state's own rule (DyeUnlocked, AuraUnlocked).
+        int Swatches(string title, int set, int count, int chosen, Func<int, Color> main, Func<int, Color> trim, Func<int, int> unlock, Func<int, bool> unlocked)
         {
             Line(title, Ui.GoldDim, 8, 2 + set * 80);
             for (int i = 0; i < count; i++)
             {
                 RectangleF r = Swatch(set, i);
-                bool open = St.BestStage >= unlock(i);
+                bool open = unlocked(i);
                 if (_g != null)
                 {
                     Art.R(_g, i == chosen ? Ui.Gold : Ui.Edge, r.X - 2, r.Y - 2, r.Width + 4, r.Height + 4);
@@ -204,7 +203,7 @@ namespace ClickerSouls
                     if (!open)
                     {
                         Art.R(_g, Color.FromArgb(170, 0, 0, 0), r.X, r.Y, r.Width, r.Height);
-                        Label("st " + N(unlock(i)), Small, Ui.Ash, r.X + 6, r.Y + 12);
+                        Label("st " + Num.Full(unlock(i)), Small, Ui.Ash, r.X + 6, r.Y + 12);
                     }
                 }
                 if (_at.HasValue && !_used && r.Contains(_at.Value)) { _used = true; if (open) chosen = i; }
@@ -214,16 +213,16 @@ namespace ClickerSouls
 
         void PathsPanel()
         {
-            St.ArmorDye = Swatches("Armour: " + St.Armor.Name, 0, Dyes.Armor.Length, St.ArmorDye, i => Dyes.Armor[i].Main, i => Dyes.Armor[i].Trim, i => Dyes.Armor[i].Unlock);
-            St.CapeDye = Swatches("Cape: " + St.Cloak.Name, 1, Dyes.Capes.Length, St.CapeDye, i => Dyes.Capes[i].Main, i => Dyes.Capes[i].Trim, i => Dyes.Capes[i].Unlock);
-            St.AuraIdx = Swatches("Aura: " + Essences.Name(St.Aura), 2, Essences.All.Length, St.AuraIdx, i => Essences.All[i].Glow, i => Essences.All[i].Deep, i => Essences.All[i].Unlock);
+            St.ArmorDye = Swatches("Armour: " + St.Armor.Name, 0, Dyes.Armor.Length, St.ArmorDye, i => Dyes.Armor[i].Main, i => Dyes.Armor[i].Trim, i => Dyes.Armor[i].Unlock, i => St.DyeUnlocked(Dyes.Armor[i]));
+            St.CapeDye = Swatches("Cape: " + St.Cloak.Name, 1, Dyes.Capes.Length, St.CapeDye, i => Dyes.Capes[i].Main, i => Dyes.Capes[i].Trim, i => Dyes.Capes[i].Unlock, i => St.DyeUnlocked(Dyes.Capes[i]));
+            St.AuraIdx = Swatches("Aura: " + Essences.Name(St.Aura), 2, Essences.All.Length, St.AuraIdx, i => Essences.All[i].Glow, i => Essences.All[i].Deep, i => Essences.All[i].Unlock, i => St.AuraUnlocked(Essences.All[i]));
         }
 
         void PrestigePanel()
         {
-            Line("Embers held: " + N(St.Embers) + "   (x" + St.EmberMult.ToString("0.00", CultureInfo.InvariantCulture) + " damage and gold)", Ui.Ink, 12, 16);
-            Line("A prestige now brings " + N(St.PendingEmbers) + " new embers.", Ui.Ink, 12, 40);
-            Line("Needs best stage " + N(GameState.PrestigeStage) + " (yours: " + N(St.BestStage) + ") and a new ember.", St.BestStage >= GameState.PrestigeStage ? Ui.Ash : Ui.Blood, 12, 64);
+            Line("Embers held: " + Num.Full(St.Embers) + "   (x" + St.EmberMult.ToString("0.00", CultureInfo.InvariantCulture) + " damage and gold)", Ui.Ink, 12, 16);
+            Line("A prestige now brings " + Num.Full(St.PendingEmbers) + " new embers.", Ui.Ink, 12, 40);
+            Line("Needs best stage " + Num.Full(GameState.PrestigeStage) + " (yours: " + Num.Full(St.BestStage) + ") and a new ember.", St.BestStage >= GameState.PrestigeStage ? Ui.Ash : Ui.Blood, 12, 64);
             Line("Gold, souls and upgrades are lost; gear, bag and looks are kept.", Ui.Ash, 12, 88);
             if (Button(Row(4), "Prestige", St.CanPrestige ? Ui.Gold : Ui.Ash) && St.CanPrestige)
             {

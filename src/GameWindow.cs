@@ -99,10 +99,10 @@ namespace ClickerSouls
         void DrawHud(Graphics g, bool elite)
         {
             Art.R(g, Color.FromArgb(150, Ui.Stone), 8, 8, 214, St.Embers > 0 ? 62 : 48);
-            DrawText(g, "Stage " + N(St.Stage) + "  " + Areas.For(St.Stage).Name, Big, Ui.Ink, 14, 11);
+            DrawText(g, "Stage " + Num.Full(St.Stage) + "  " + Areas.For(St.Stage).Name, Big, Ui.Ink, 14, 11);
             DrawText(g, "Gold " + Num.Fmt(St.Gold), Small, Ui.Gold, 14, 29);
             DrawText(g, "Souls " + Num.Fmt(St.Souls), Small, Ui.Soul, 110, 29);
-            if (St.Embers > 0) DrawText(g, "Embers " + N(St.Embers), Small, Color.FromArgb(255, 150, 70), 14, 43);
+            if (St.Embers > 0) DrawText(g, "Embers " + Num.Full(St.Embers), Small, Color.FromArgb(255, 150, 70), 14, 43);
             // The boss's name over its health bar, and the move it is winding up under it.
             float bx = 300, by = 24, bw = 400;
             DrawText(g, Bosses.Name(St.Stage), Big, elite ? Color.FromArgb(255, 140, 120) : Ui.Ink, bx, 8);
