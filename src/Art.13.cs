@@ -427,7 +427,7 @@ namespace ClickerSouls
         {
             // At tier 0 only a leather collar is drawn, and the method returns early.
             float hipLx = lean * 0.42f;
-            if (tier == 0) { Leather(g, k.Leather, -5f + hipLx, -67f, RestAng, 4f); return; }
+            if (tier == 0) { Leather(g, k.Leather, -5f + hipLx, -67f, 10f, 4f); return; }
             Barrel(g, Tone(plate, 1), -7f + hipLx, -68f, 14f, 5f); // the collar proper
             R(g, Tone(plate, 3), -7f + hipLx, -68f, 14f, 0.5f);   // thin lit lip
             R(g, Tone(plate, -4), -7f + hipLx, -63.6f, 14f, 0.5f);

@@ -277,8 +277,8 @@ namespace ClickerSouls
             // Robe, Metal and Wood start from the area colours or fixed tones rather than the
             // flashed body, so they get their own whitening below.
             p.Robe = Blend(a.Body, a.Hill, 0.38);
-            p.Metal = Blend(p.Body, Color.FromArgb(74, 80, 94), 0.5);
-            p.Wood = Blend(p.Body, Color.FromArgb(62, 44, 28), 0.6);
+            p.Metal = Blend(body, Color.FromArgb(74, 80, 94), 0.5);
+            p.Wood = Blend(body, Color.FromArgb(62, 44, 28), 0.6);
             if (hit > 0)
             {
                 p.Robe = Blend(p.Robe, Color.White, hf * 0.7);

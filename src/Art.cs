@@ -161,8 +161,8 @@ namespace ClickerSouls
                 float baseW = 4f + band * 4.6f, fy = 226f + band * 15f;
                 // Each band scrolls faster with worldX the lower it sits (rates 0.26, 0.42, 0.58)
                 // and drifts on its own over time. The four copies, r from -1 to 2, are spaced
-                // 489.6 apart.
-                float off = (t * baseW + worldX * (0.26f + band * 0.16f) + band * 61f) % 880;
+                // 489.6 apart, and the offset wraps at that spacing so no bank jumps at the wrap.
+                float off = (t * baseW + worldX * (0.26f + band * 0.16f) + band * 61f) % 489.6f;
                 // Alphas of 13, 16 and 19 out of 255 keep the fog a faint wash.
                 int al = 13 + band * 3;
                 for (int r = -1; r <= 2; r++)
