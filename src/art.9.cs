@@ -446,7 +446,7 @@ namespace ClickerSouls {
                             float k = Ease((p - 0.58f) / 0.42f);
                             q.WepAng = Lerp(98f, RestAng, k);
                             q.WepDy = Lerp(8f, 0f, k);
-                            q.Crouch = Lerp(2.6f, 0f, k);
+                            q.Crouch = Lerp(0.4f, 0f, k);
                             q.Lean = Lerp(12f, 0f, k);
                             q.Twist = Lerp(3.4f, 0f, k);
                             q.Swing = Lerp(-0.8f, 0f, k);
@@ -483,9 +483,9 @@ namespace ClickerSouls {
                         q.Cape = push * 0.5f;
                     } else {                       // settle
                         float k = Ease((p - 0.84f) / 0.16f);
-                        q.WepAng = Lerp(-9f, RestAng, k);
-                        q.WepDx = Lerp(2f, 0f, k); q.WepDy = Lerp(-6f, 0f, k);
-                        q.Lean = Lerp(1f, 0f, k);
+                        q.WepAng = Lerp(-2f, RestAng, k);
+                        q.WepDx = Lerp(5f, 0f, k); q.WepDy = Lerp(-6f, 0f, k);
+                        q.Lean = Lerp(3f, 0f, k);
                         q.Twist = Lerp(2.4f, 0f, k);
                         q.Swing = Lerp(-0.6f, 0f, k);
                         q.Weight = Lerp(0.6f, 0f, k);
