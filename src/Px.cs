@@ -116,10 +116,10 @@ namespace ClickerSouls
         }
 
         // ---- virtual-pixel wrappers: identical behaviour at scale 1 ----
-        public void Set(int x, int y, Color c) { RRect(x * _s, y * _s, _s, _s, c); }
+        public void Set(int x, int y, Color c) { for (int yy = 0; yy < _s; yy++) for (int xx = 0; xx < _s; xx++) RSet(x * _s + xx, y * _s + yy, c); }
         /// <summary>
-        /// Set and Over both go through RRect, which writes opaque colours directly and blends
-        /// partly transparent ones with ROver.
+        /// Set writes the colour as it is, alpha included, through RSet; Over goes through RRect,
+        /// which writes opaque colours directly and blends partly transparent ones with ROver.
         /// </summary>
         public void Over(int x, int y, Color c) { RRect(x * _s, y * _s, _s, _s, c); }
         public void Rect(int x, int y, int w, int h, Color c) { RRect(x * _s, y * _s, w * _s, h * _s, c); }
