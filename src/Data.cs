@@ -104,11 +104,9 @@ namespace ClickerSouls
             if (v < 1000) return ((long)v).ToString(System.Globalization.CultureInfo.InvariantCulture);
             int s = 0;
             // Divides down one suffix at a time: 1234567 becomes 1234.567 with K, then 1.234567
-            // with M.
-            while (v >= 1000 && s < Suffix.Length - 1) { v /= 1000; s++; }
-            // A leading part that would round up to 1000 takes the next suffix, so 999999 prints
-            // 1.00M and not 1000K.
-            if (v >= 999.5 && s < Suffix.Length - 1) { v /= 1000; s++; }
+            // with M. A leading part that would round up to 1000 divides once more, so 999999
+            // prints 1.00M and not 1000K.
+            while (v >= 999.5 && s < Suffix.Length - 1) { v /= 1000; s++; }
             // Fewer decimals as the leading part grows keeps about three significant digits:
             // 1.234567 with M prints 1.23M, 12.345 with K prints 12.3K, and 123.4 with K prints
             // 123K. Invariant culture keeps the point as the decimal mark on every locale.
