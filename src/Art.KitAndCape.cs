@@ -133,19 +133,19 @@ namespace ClickerSouls
                 case 5:
                     // Three layers are drawn back to front, and each swings further: s is 1, 1.55
                     // and 2.1. Only the middle layer takes the light cape colour.
-                    for (int L = 0; L < 3; L++)
+                    for (int layer = 0; layer < 3; layer++)
                     {
-                        float s = 1 + L * 0.55f;
-                        Color c = (L == 1) ? cape : dark;
-                        Poly(g, c, new PointF(-10 - L * 2, sh + L * 3), new PointF(-2 - L * 2, sh + L * 3), new PointF(-11 - flap * s, -26 - L * 4), new PointF(-22 - flap * s - L * 6, -8 - L * 7), new PointF(-18 - flap * s * 0.7f, -34 - L * 3));
-                        R(g, Tone(cape, 2), -10 - L * 2, sh + L * 3, 8, 0.5f);
+                        float s = 1 + layer * 0.55f;
+                        Color c = (layer == 1) ? cape : dark;
+                        Poly(g, c, new PointF(-10 - layer * 2, sh + layer * 3), new PointF(-2 - layer * 2, sh + layer * 3), new PointF(-11 - flap * s, -26 - layer * 4), new PointF(-22 - flap * s - layer * 6, -8 - layer * 7), new PointF(-18 - flap * s * 0.7f, -34 - layer * 3));
+                        R(g, Tone(cape, 2), -10 - layer * 2, sh + layer * 3, 8, 0.5f);
                     }
                     for (int i = 0; i < 6; i++) R(g, dark, -24 - flap - i * 2.4f, -16 - i * 3.4f, 3.4f, 7);
                     Trim(g, trim, -12, sh - 1, 16, 1.6f);
                     break;
                 case 6:
                     Poly(g, dark, new PointF(-13, sh - 2), new PointF(5, sh - 2), new PointF(1, -28), new PointF(-13 - flap, -7), new PointF(-24 - flap, -12), new PointF(-18 - flap * 0.6f, -38));
-                    ClothPanel(g, cape, -13, sh - 2, ThighLen, 34, 4, t * 0.55f);
+                    ClothPanel(g, cape, -13, sh - 2, 15, 34, 4, t * 0.55f);
                     Barrel(g, Tone(cape, 1), -16, sh - 4, 23, 4);
                     // Twelve tassels fade across the hem, their alpha falling from 180 to 36.
                     for (int i = 0; i < 12; i++) { float fl = i / 11f; R(g, Color.FromArgb((int)(180 * (1f - fl * 0.8f)), cape), -24 - flap + i * 2.1f, -9 - (i % 4) * 2.6f, 2.2f, 3.4f); }
@@ -153,7 +153,7 @@ namespace ClickerSouls
                     break;
                 default:
                     Poly(g, dark, new PointF(-13, sh - 2), new PointF(5, sh - 2), new PointF(1, -26), new PointF(-13 - flap, -4), new PointF(-25 - flap, -9), new PointF(-19 - flap * 0.6f, -38));
-                    ClothPanel(g, cape, -13, sh - 2, ThighLen, 36, 4, t * 0.6f);
+                    ClothPanel(g, cape, -13, sh - 2, 15, 36, 4, t * 0.6f);
                     Poly(g, Tone(cape, -3), new PointF(-13, sh - 2), new PointF(-19 - flap * 0.6f, -38), new PointF(-25 - flap, -9), new PointF(-16, -26));
                     Trim(g, trim, -15, sh - 4, 22, 2.4f);
                     Seg(g, Color.FromArgb(220, trim), -25 - flap, -9, -13 - flap, -4, 1.4f);

@@ -22,9 +22,9 @@ namespace ClickerSouls {
             // Tiers 0 and 1 start from the kit's leather colour and all higher tiers from plate,
             // and tint is the base colour for nearly every shape below.
             Color tint = Tint(it, tier <= 1 ? k.Leather : k.Plate);
-            // Only hi goes through Lit with the kit. The metal colour unmet is always taken from
+            // Only hi goes through Lit with the kit. The metal colour metal is always taken from
             // k.Plate, so bosses and rivets look like metal even on hide shields.
-            Color hi = Lit(k, Tone(tint, 2)), dk = Tone(tint, -3), mid = Tone(tint, -1), trim = k.Trim, unmet = Tone(k.Plate, 1);
+            Color hi = Lit(k, Tone(tint, 2)), dk = Tone(tint, -3), mid = Tone(tint, -1), trim = k.Trim, metal = Tone(k.Plate, 1);
 
             // The top-left corner (ax, ay) moves with the pose offsets and drifts back by a fifth
             // of the lean; with ShieldDx 0 and Lean 10, ax is 8 - 2 = 6. The point (cx, cy) is the
@@ -48,11 +48,11 @@ namespace ClickerSouls {
                     Ell(g, tint, ax + 5, ay + 9, 17f, 17f);
                     for (int i = 0; i < 4; i++) R(g, Tone(tint, -3), ax + 6, ay + 12 + i * 3.6f, 15f, 0.5f);
                     Ell(g, Tone(tint, 1), ax + 6, ay + 10, 8, 6);
-                    Ell(g, Tone(unmet, 0), ax + 10, ay + 14, 7, 7);
-                    Ell(g, Tone(unmet, 2), ax + 11, ay + 15, 3.4f, 3f);
+                    Ell(g, Tone(metal, 0), ax + 10, ay + 14, 7, 7);
+                    Ell(g, Tone(metal, 2), ax + 11, ay + 15, 3.4f, 3f);
                     // Six rivets at angle steps of pi/3 (0, 60 ... 300 degrees) sit on a radius-7
                     // ring around (ax+13.5, ay+17.5), the centre of the 19-wide dark disc.
-                    for (int i = 0; i < 6; i++) { double o = i * Math.PI / 3; Rivet(g, unmet, ax + 13.5f + (float)Math.Cos(o) * 7, ay + 17.5f + (float)Math.Sin(o) * 7); }
+                    for (int i = 0; i < 6; i++) { double o = i * Math.PI / 3; Rivet(g, metal, ax + 13.5f + (float)Math.Cos(o) * 7, ay + 17.5f + (float)Math.Sin(o) * 7); }
                     break; }
                 case 1: {   // layered hide jack
                     Ell(g, dk, ax + 2, ay + 5, 23f, 23f);
@@ -60,12 +60,12 @@ namespace ClickerSouls {
                     R(g, mid, ax + 3, ay + 15, 21f, 2.4f);
                     R(g, mid, ax + 12, ay + 6, 2.4f, 21f);
                     R(g, Tone(tint, 2), ax + 3, ay + 15, 21f, 0.5f);
-                    Ell(g, Tone(unmet, 0), ax + 9, ay + 12, 9f, 9f);
-                    Ell(g, Tone(unmet, 2), ax + 10.5f, ay + 13.5f, 4f, 3.4f);
+                    Ell(g, Tone(metal, 0), ax + 9, ay + 12, 9f, 9f);
+                    Ell(g, Tone(metal, 2), ax + 10.5f, ay + 13.5f, 4f, 3.4f);
                     // Two rivet rows, one near the top of the disc and one near the bottom, frame
                     // the cross of straps.
-                    RivetRow(g, unmet, ax + 5, ay + 8, 17f, 5, false);
-                    RivetRow(g, unmet, ax + 5, ay + 24, 17f, 5, false);
+                    RivetRow(g, metal, ax + 5, ay + 8, 17f, 5, false);
+                    RivetRow(g, metal, ax + 5, ay + 24, 17f, 5, false);
                     break; }
                 case 2: {   // pointed buckler with a center strip
                     Poly(g, dk, new PointF(ax + 2, ay + 4), new PointF(ax + 20, ay + 4), new PointF(ax + 21, ay + 20),
@@ -108,9 +108,8 @@ namespace ClickerSouls {
                     R(g, Tone(tint, 4), ax + 9.6f, ay - 1, 0.5f, 37f);
                     R(g, Af(0.4, Color.Black), ax + 12.2f, ay - 1, 0.5f, 37f);
                     Ell(g, Tone(tint, -4), ax + 5.6f, ay + 12.4f, 11.6f, 11.6f);
-                    // Fore is used as both width and height here, so this layer of the domed boss
-                    // is a circle.
-                    Ell(g, Tone(tint, 1), ax + 6.2f, ay + 13, Fore, Fore);
+                    // The same width and height make this layer of the domed boss a circle.
+                    Ell(g, Tone(tint, 1), ax + 6.2f, ay + 13, 10.4f, 10.4f);
                     Ell(g, Tone(tint, 4), ax + 8, ay + 14.6f, 4.4f, 3.6f);
                     Ell(g, Tone(tint, 6), ax + 8.8f, ay + 15.2f, 2, 1.6f);
                     // The boss rivets use a 0.4 radian offset so they do not line up with the band
@@ -174,7 +173,7 @@ namespace ClickerSouls {
                     Ell(g, Tone(trim, 1), ax + 5, ay + 9, 13f, 13f);
                     Ell(g, k.Ember, ax + 7, ay + 11, 9f, 9f);
                     // The innermost boss spot is drawn last so it sits on top of the ember disc.
-                    Ell(g, Color.FromArgb(255, 255, Horizon, 224), ax + 9.5f, ay + 13.5f, 4f, 4f);
+                    Ell(g, Color.FromArgb(255, 255, 250, 224), ax + 9.5f, ay + 13.5f, 4f, 4f);
                     break; }
             }
             // The curve shading runs after the tier shapes so it darkens them, and it is still
@@ -191,13 +190,13 @@ namespace ClickerSouls {
             // Tiers 0 and 1 use a 23 by 23 ellipse that matches the tier 1 disc. Other tiers use a
             // box 22 wide, or 24 for tier 6 and up, and 32 tall for tiers 2 to 3 or 38 tall for
             // higher tiers.
-            bool bossWide = tier <= 1; float w=bossWide?23:(tier>=6?24:22), h=bossWide?23:(tier<=3?32:38);
+            bool round = tier <= 1; float w=round?23:(tier>=6?24:22), h=round?23:(tier<=3?32:38);
             // The ellipse is offset (2, 5) to sit on the disc. The boxes start 2 above ay so the
             // taller outlines fall inside them.
-            float x = sx + (bossWide ? 2 : 0), y = sy + (bossWide ? 5 : -2);
+            float x = sx + (round ? 2 : 0), y = sy + (round ? 5 : -2);
             GraphicsState gs = g.Save();
             using (GraphicsPath p = new GraphicsPath()) {
-                if (bossWide) p.AddEllipse(x, y, w, h); else p.AddRectangle(new RectangleF(x, y, w, h));
+                if (round) p.AddEllipse(x, y, w, h); else p.AddRectangle(new RectangleF(x, y, w, h));
                 // Intersect keeps any clip that is already set, and the path can be disposed right
                 // away because SetClip has already taken the region.
                 g.SetClip(p, CombineMode.Intersect);
@@ -230,7 +229,7 @@ namespace ClickerSouls {
             // As with the shield, cases 0 to 6 are explicit and every other tier takes the default
             // greatsword.
             int tier = TierOf(wep);
-            Color blade = k.Blade, hi = Tone(blade, -3), shade = Tone(blade, 3), grip = k.Grip, trim = k.Trim;
+            Color blade = k.Blade, shade = Tone(blade, -3), hi = Tone(blade, 3), grip = k.Grip, trim = k.Trim;
             // The haft colour is a fixed wood tone and does not come from the kit, so tiers 3 and
             // 6 keep the same wood on every hero.
             Color wood = Color.FromArgb(84, 58, 36);
@@ -260,7 +259,7 @@ namespace ClickerSouls {
                     // The blade is drawn from x = 4 to a tip at 29, with its top edge slightly
                     // raised near the point. The later tiers lengthen the tip out to 70.
                     Poly(g, blade, new PointF(4, -3.2f), new PointF(23, -4.4f), new PointF(29, 0), new PointF(23, 3.2f), new PointF(4, 3.2f));
-                    R(g, shade, 4, -3.2f, 19, 0.5f); R(g, hi, 4, 2.4f, 19, 0.5f);
+                    R(g, hi, 4, -3.2f, 19, 0.5f); R(g, shade, 4, 2.4f, 19, 0.5f);
                     Engrave(g, blade, 7, -0.6f, 14, 0.5f);
                     R(g, Tone(blade, -3), 12, -3.6f, 2.4f, 1.4f);
                     R(g, Tone(blade, -3), 18, 2.2f, 2, 1);
@@ -273,7 +272,7 @@ namespace ClickerSouls {
                     R(g, Tone(trim, 2), 2, -5.2f, 0.5f, 10.4f);
                     R(g, Tone(trim, -3), 4, -5.2f, 0.5f, 10.4f);
                     Poly(g, blade, new PointF(5, -2.6f), new PointF(30, -2.2f), new PointF(37, 0), new PointF(30, 2.2f), new PointF(5, 2.6f));
-                    R(g, shade, 5, -2.6f, 25, 0.5f); R(g, hi, 5, 1.8f, 25, 0.5f);
+                    R(g, hi, 5, -2.6f, 25, 0.5f); R(g, shade, 5, 1.8f, 25, 0.5f);
                     Engrave(g, blade, 7, -0.4f, 21, 0.5f);
                     break; }
                 case 2: { // short sword with a spurred crossguard
@@ -285,7 +284,7 @@ namespace ClickerSouls {
                     Tri(g, Tone(trim, 1), 2, -6.6f, 4.6f, -6.6f, 5.6f, -8.6f);
                     Tri(g, Tone(trim, 1), 2, 6.6f, 4.6f, 6.6f, 5.6f, 8.6f);
                     Poly(g, blade, new PointF(5, -2.6f), new PointF(38, -2.2f), new PointF(47, 0), new PointF(38, 2.2f), new PointF(5, 2.6f));
-                    R(g, shade, 5, -2.6f, 33, 0.5f); R(g, hi, 5, 1.8f, 33, 0.5f);
+                    R(g, hi, 5, -2.6f, 33, 0.5f); R(g, shade, 5, 1.8f, 33, 0.5f);
                     Engrave(g, blade, 8, -0.5f, 27, 1);
                     Wear(g, blade, 10, -2, 24, 4, 91, 4);
                     break; }
@@ -300,12 +299,12 @@ namespace ClickerSouls {
                     Poly(g, Tone(blade, -3), new PointF(32, -3.4f), new PointF(33, -19), new PointF(46, -16), new PointF(48, -4), new PointF(41, 2.4f), new PointF(33, 2.4f));
                     Poly(g, blade, new PointF(33, -3.4f), new PointF(34, -18), new PointF(45, -15.2f), new PointF(46.6f, -4.4f), new PointF(40.4f, 1.6f), new PointF(34, 1.6f));
                     Poly(g, Tone(blade, -2), new PointF(35, -3.4f), new PointF(36, -14), new PointF(42, -12), new PointF(43, -5), new PointF(39, 0));
-                    R(g, shade, 34, -18, 11, 0.5f);
+                    R(g, hi, 34, -18, 11, 0.5f);
                     // This polygon hangs below the haft under the head, while the spike drawn next
                     // rises to y = -35.
-                    Poly(g, hi, new PointF(32, 3), new PointF(30, 13), new PointF(38, 10), new PointF(38, 3));
+                    Poly(g, shade, new PointF(32, 3), new PointF(30, 13), new PointF(38, 10), new PointF(38, 3));
                     Poly(g, blade, new PointF(36, -16), new PointF(42, -16), new PointF(39, -35));
-                    R(g, shade, 37.4f, -32, 0.5f, 15);
+                    R(g, hi, 37.4f, -32, 0.5f, 15);
                     Trim(g, trim, 30, -5.4f, 3.4f, 10.8f);
                     break; }
                 case 4: { // long sword with a spurred guard and a cloth-wrapped grip
@@ -317,7 +316,7 @@ namespace ClickerSouls {
                     Tri(g, Tone(trim, 1), 2, -9, 5.2f, -9, 7, -12.4f);
                     Tri(g, Tone(trim, 1), 2, 9, 5.2f, 9, 7, 12.4f);
                     Poly(g, blade, new PointF(6, -3.6f), new PointF(46, -3), new PointF(57, 0), new PointF(46, 3), new PointF(6, 3.6f));
-                    R(g, shade, 6, -3.6f, 40, 1.2f); R(g, hi, 6, 2.4f, 40, 0.5f);
+                    R(g, hi, 6, -3.6f, 40, 1.2f); R(g, shade, 6, 2.4f, 40, 0.5f);
                     Engrave(g, blade, 10, -0.8f, 33, 1.6f);
                     R(g, Color.FromArgb(140, 220, 236, 255), 6, -4.4f, 40, 0.5f);
                     break; }
@@ -336,11 +335,11 @@ namespace ClickerSouls {
                     }
                     R(g, Tone(trim, 0), 2, -5.4f, 3, 11);
                     Poly(g, blade, new PointF(4, -1.4f), new PointF(43, -1), new PointF(43, 1), new PointF(4, 1.6f));
-                    R(g, shade, 4, -1.4f, 39, 0.5f);
+                    R(g, hi, 4, -1.4f, 39, 0.5f);
                     // The leaf tip starts where the thin blade polygon ends at x = 43 and widens
                     // to 5.4 either side before closing at 59.
                     Poly(g, blade, new PointF(43, -1.4f), new PointF(49, -5.4f), new PointF(59, 0), new PointF(49, 5.4f), new PointF(43, 1.6f));
-                    Poly(g, shade, new PointF(43, -1.4f), new PointF(49, -5.4f), new PointF(57, -1));
+                    Poly(g, hi, new PointF(43, -1.4f), new PointF(49, -5.4f), new PointF(57, -1));
                     R(g, Color.FromArgb(160, 190, 230, 255), 4, -2.2f, 45, 0.5f);
                     break; }
                 case 6: { // wooden haft with a broad lozenge head and a shaped pommel
@@ -354,8 +353,8 @@ namespace ClickerSouls {
                     Poly(g, Tone(blade, -3), new PointF(23, -4.4f), new PointF(30, -25), new PointF(47, -17), new PointF(49, 0), new PointF(47, 17), new PointF(30, 25), new PointF(23, 4.4f));
                     Poly(g, blade, new PointF(24, -4), new PointF(30.6f, -23.4f), new PointF(45.6f, -16), new PointF(47.4f, 0), new PointF(45.6f, 16), new PointF(30.6f, 23.4f), new PointF(24, 4));
                     Poly(g, Tone(blade, -2), new PointF(26, -3.4f), new PointF(31, -18), new PointF(40, -12), new PointF(41.4f, 0), new PointF(40, 12), new PointF(31, 18), new PointF(26, 3.4f));
-                    Poly(g, shade, new PointF(30.6f, -23.4f), new PointF(45.6f, -16), new PointF(43.6f, -12.6f), new PointF(31.6f, -19));
-                    R(g, shade, 46, -14, 1.4f, 28);
+                    Poly(g, hi, new PointF(30.6f, -23.4f), new PointF(45.6f, -16), new PointF(43.6f, -12.6f), new PointF(31.6f, -19));
+                    R(g, hi, 46, -14, 1.4f, 28);
                     Tri(g, blade, 27, -4.4f, 27, 4.4f, 40, 0);
                     Trim(g, trim, 21, -5.4f, 4, 10.8f);
                     break; }
@@ -370,7 +369,7 @@ namespace ClickerSouls {
                     Tri(g, Tone(trim, 2), 0, -12.4f, 5.4f, -10.4f, 10, -15.4f);
                     Tri(g, Tone(trim, 2), 0, 12.4f, 5.4f, 10.4f, 10, 15.4f);
                     Poly(g, blade, new PointF(6, -5), new PointF(54, -4.4f), new PointF(70, 0), new PointF(54, 4.4f), new PointF(6, 5));
-                    R(g, shade, 6, -5, 48, 1.4f); R(g, hi, 6, 3.6f, 48, 0.5f);
+                    R(g, hi, 6, -5, 48, 1.4f); R(g, shade, 6, 3.6f, 48, 0.5f);
                     // The ember core sits in the middle of the blade, from x = 10 to 53, at alpha
                     // 215, with a paler streak drawn over it.
                     R(g, Color.FromArgb(215, k.Ember), 10, -1.6f, 43, 3.4f);
