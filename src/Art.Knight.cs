@@ -100,8 +100,8 @@ namespace ClickerSouls
             // the last 12% eases back out, including the blade angle. The middle 76% uses the
             // animation with the arm fully forward. For example, p = 0.06 blends at Ease(0.5).
             if (attacking) { // hand-off between the eased "ready" pose and the animation
-                if (p < 0.12f) { float k = Ease(p / 0.12f); pose.ArmFwd = k; pose.WepDx = Lerp(RestDx, pose.WepDx, k); pose.WepDy = Lerp(8f, pose.WepDy, k); }
-                else if (p > 0.88f) { float k = Ease((p - 0.88f) / 0.12f); pose.ArmFwd = 1f - k; pose.WepDx = Lerp(pose.WepDx, RestDx, k); pose.WepDy = Lerp(pose.WepDy, 8f, k); pose.WepAng = Lerp(pose.WepAng, RestAng, k); }
+                if (p < 0.12f) { float k = Ease(p / 0.12f); pose.ArmFwd = k; pose.WepDx = Lerp(RestDx, pose.WepDx, k); pose.WepDy = Lerp(RestDy, pose.WepDy, k); }
+                else if (p > 0.88f) { float k = Ease((p - 0.88f) / 0.12f); pose.ArmFwd = 1f - k; pose.WepDx = Lerp(pose.WepDx, RestDx, k); pose.WepDy = Lerp(pose.WepDy, RestDy, k); pose.WepAng = Lerp(pose.WepAng, RestAng, k); }
                 else pose.ArmFwd = 1f;
             }
             // the arm's swept progress — this frame's blade angle minus a slightly earlier one
@@ -223,7 +223,7 @@ namespace ClickerSouls
             // bot + 5, with the flanks bulging out to outE before narrowing to the tip points. The
             // caller owns the returned path and has to dispose it.
             float ty = top - 3.5f, ty2 = bot + 5f;
-            float outS = (Upper + bw) * fore, outE = (13.2f + bw) * fore;   // bell width at shoulder / elbow
+            float outS = (11.4f + bw) * fore, outE = (13.2f + bw) * fore;   // bell width at shoulder / elbow
             float tipOut = 8.4f * fore, tipDn = 11.2f * fore;               // the tip's reach, out and down
             float ctrY = top + 3.5f, tipY = bot;
             GraphicsPath gp = new GraphicsPath();
@@ -245,7 +245,7 @@ namespace ClickerSouls
             // flanks. They start 0.4 below the top edge and stop 0.4 above the bottom edge, which
             // keeps the horizontal edges unstroked.
             float ty = top - 3.5f, ty2 = bot + 5f;
-            float outS = (Upper + bw) * fore, outE = (13.2f + bw) * fore;
+            float outS = (11.4f + bw) * fore, outE = (13.2f + bw) * fore;
             float tipOut = 8.4f * fore, tipDn = 11.2f * fore;
             float ctrY = top + 3.5f, tipY = bot;
             using (GraphicsPath gp = new GraphicsPath()) // left arc, shoulder -> tip
@@ -278,11 +278,11 @@ namespace ClickerSouls
             const float full = 29.5f;                                  // max hip->foot reach
             // The reach is clamped between 0.5 (|15 − 14.8| + 0.3) and 29.5. A target beyond 29.5
             // therefore gets a knee solved as if the foot were 29.5 away, in the same direction.
-            float denom = Math.Min(d, full); denom = Math.Max(denom, Math.Abs(15f - 14.8f) + 0.3f);
+            float denom = Math.Min(d, full); denom = Math.Max(denom, Math.Abs(ThighLen - ShinLen) + 0.3f);
             // By the law of cosines, a is the distance from the hip along the hip-to-foot line and
             // h is the knee's offset perpendicular to it. For example, d = 20 gives a ≈ 10.15 and
             // h ≈ 11.05. At the 29.5 cap, h is still about 2.1, which is the built-in bow.
-            float a = (denom * denom + 15f * 15f - 14.8f * 14.8f) / (2f * denom), h = (float)Math.Sqrt(Math.Max(0f, 15f * 15f - a * a));
+            float a = (denom * denom + ThighLen * ThighLen - ShinLen * ShinLen) / (2f * denom), h = (float)Math.Sqrt(Math.Max(0f, ThighLen * ThighLen - a * a));
             // The perpendicular (uy, −ux) decides the bend side: for a foot straight below the
             // hip, the knee moves toward +x.
             float ux = ex / d, uy = ey / d; kx = hx + ux * a + uy * h; ky = hy + uy * a - ux * h; // the h term bows the knee
@@ -305,7 +305,7 @@ namespace ClickerSouls
             // A positive weight sets chest and a negative one sets aft, so only one of the two is
             // ever nonzero.
             float chest = Math.Max(0f, weight), aft = Math.Max(0f, -weight);
-            float hipY = -5.8f - crouch * 2f;
+            float footY = -5.8f - crouch * 2f;
             // The legs swing in opposite directions by ±6.6. For example, walking at phase 0.25
             // gives p = 1, which puts the near foot at 12 and the far foot at −9.8. Because fwd =
             // 0 there, neither foot lifts.
@@ -314,38 +314,38 @@ namespace ClickerSouls
             // The far foot lifts while cos < 0 and the near foot while cos > 0, up to 2.6 each.
             float farLift  = walking ? Math.Max(0f, -fwd) * 2.6f : 0f;   // each foot lifts during its own half of the stride
             float nearLift = walking ? Math.Max(0f,  fwd) * 2.6f : 0f;
-            // The value named hipY here is the foot's target height (ay). The far leg is drawn
-            // first and darker, so the near leg overlaps it.
-            Leg(g, k, Shade(sg, 0.46), Shade(dk, 0.52), tier, -3.4f, farX,  hipY - farLift,  false); // trailing leg, darker
-            Leg(g, k, sg, dk, tier, 3.4f, nearX,  hipY - nearLift, true);   // nearest leg
+            // footY is the feet's target height (ay). The far leg is drawn first and darker, so the
+            // near leg overlaps it.
+            Leg(g, k, Shade(sg, 0.46), Shade(dk, 0.52), tier, -3.4f, farX,  footY - farLift,  false); // trailing leg, darker
+            Leg(g, k, sg, dk, tier, 3.4f, nearX,  footY - nearLift, true);   // nearest leg
         }
 
         private static void Leg(Graphics g, Kit k, Color c, Color boot, int tier, float hx, float ax, float ay, bool near)
         {
             // Tier 2 and above draw plate lines and a knee cop, tier 1 draws mail, and tier 0
             // draws only the limbs and a plain knee pad.
-            bool mid = tier >= 2; float hipY = HipY;     // every leg starts at the hip, under the skirt's hem
+            bool mid = tier >= 2;     // every leg starts at the hip, HipY, under the skirt's hem
             // the bones first, then the plate details on top of them
-            float nKx, nKy; Knee(hx, hipY, ax, ay, out nKx, out nKy);
+            float kneeX, kneeY; Knee(hx, HipY, ax, ay, out kneeX, out kneeY);
             // Each limb is drawn twice, first wider and darker, then narrower in the base colour,
             // which leaves a dark outline.
-            Limb(g, Tone(c, -2), hx, hipY, nKx, nKy, 6.6f); Limb(g, c, hx, hipY, nKx, nKy, 5.7f);       // the thigh
-            if (mid) { Seg(g, Tone(c, 3), hx - 1.6f, hipY + 1.5f, nKx - 1.6f, nKy - 1f, 0.8f); Seg(g, Af(0.3, Color.Black), hx + 1.9f, hipY + 1.5f, nKx + 1.9f, nKy - 1f, 1.1f); Rivet(g, c, Lerp(hx, nKx, 0.45f) - 1.8f, Lerp(hipY, nKy, 0.45f)); }
-            else if (tier == 1) Chain(g, c, Math.Min(hx, nKx) - 3f, hipY, 6.5f, nKy - hipY); // mail down to the knee
-            Limb(g, Tone(c, -2), nKx, nKy, ax, ay, 5.4f); Limb(g, c, nKx, nKy, ax, ay, 4.6f);           // the shin
+            Limb(g, Tone(c, -2), hx, HipY, kneeX, kneeY, 6.6f); Limb(g, c, hx, HipY, kneeX, kneeY, 5.7f);       // the thigh
+            if (mid) { Seg(g, Tone(c, 3), hx - 1.6f, HipY + 1.5f, kneeX - 1.6f, kneeY - 1f, 0.8f); Seg(g, Af(0.3, Color.Black), hx + 1.9f, HipY + 1.5f, kneeX + 1.9f, kneeY - 1f, 1.1f); Rivet(g, c, Lerp(hx, kneeX, 0.45f) - 1.8f, Lerp(HipY, kneeY, 0.45f)); }
+            else if (tier == 1) Chain(g, c, Math.Min(hx, kneeX) - 3f, HipY, 6.5f, kneeY - HipY); // mail down to the knee
+            Limb(g, Tone(c, -2), kneeX, kneeY, ax, ay, 5.4f); Limb(g, c, kneeX, kneeY, ax, ay, 4.6f);           // the shin
             // The greave covers the shin from 18% to 62% of the way from knee to foot.
-            Limb(g, Tone(c, 0), Lerp(nKx, ax, 0.18f) - 0.6f, Lerp(nKy, ay, 0.18f), Lerp(nKx, ax, 0.62f) - 0.6f, Lerp(nKy, ay, 0.62f), 5.4f); // the greave
-            if (mid) { Seg(g, Tone(c, 3), nKx - 1.4f, nKy + 1f, ax - 1.2f, ay - 1.5f, 0.75f); Seg(g, Af(0.28, Color.Black), nKx + 1.6f, nKy + 1f, ax + 1.4f, ay - 1.5f, 1f); }
-            else if (tier == 1) Chain(g, c, Math.Min(nKx, ax) - 2.6f, nKy, 5.6f, ay - nKy); // … and down to the ankle
+            Limb(g, Tone(c, 0), Lerp(kneeX, ax, 0.18f) - 0.6f, Lerp(kneeY, ay, 0.18f), Lerp(kneeX, ax, 0.62f) - 0.6f, Lerp(kneeY, ay, 0.62f), 5.4f); // the greave
+            if (mid) { Seg(g, Tone(c, 3), kneeX - 1.4f, kneeY + 1f, ax - 1.2f, ay - 1.5f, 0.75f); Seg(g, Af(0.28, Color.Black), kneeX + 1.6f, kneeY + 1f, ax + 1.4f, ay - 1.5f, 1f); }
+            else if (tier == 1) Chain(g, c, Math.Min(kneeX, ax) - 2.6f, kneeY, 5.6f, ay - kneeY); // … and down to the ankle
             if (mid) {
                 // the articulated knee cop: rim, dish, glint, a side wing and its shadow
-                Ell(g, Tone(c, -4), nKx - 3.5f, nKy - 3.2f, 7f, 6.4f);
-                Ell(g, Tone(c, 1), nKx - 3f, nKy - 2.8f, 6f, 5.6f);
-                Ell(g, Tone(c, 4), nKx - 2f, nKy - 2f, 2.6f, 1.9f);
-                Tri(g, Tone(c, -1), nKx - 4.4f, nKy + 0.4f, nKx - 6.6f, nKy + 2.6f, nKx - 3f, nKy + 3.2f);
-                R(g, Af(0.3, Color.Black), nKx - 3.6f, nKy + 2.9f, 7.2f, 0.9f);
+                Ell(g, Tone(c, -4), kneeX - 3.5f, kneeY - 3.2f, 7f, 6.4f);
+                Ell(g, Tone(c, 1), kneeX - 3f, kneeY - 2.8f, 6f, 5.6f);
+                Ell(g, Tone(c, 4), kneeX - 2f, kneeY - 2f, 2.6f, 1.9f);
+                Tri(g, Tone(c, -1), kneeX - 4.4f, kneeY + 0.4f, kneeX - 6.6f, kneeY + 2.6f, kneeX - 3f, kneeY + 3.2f);
+                R(g, Af(0.3, Color.Black), kneeX - 3.6f, kneeY + 2.9f, 7.2f, 0.9f);
             }
-            else Ell(g, Tone(boot, 0), nKx - 3.4f, nKy - 2.6f, 6.8f, 5.4f);  // a plain knee pad
+            else Ell(g, Tone(boot, 0), kneeX - 3.4f, kneeY - 2.6f, 6.8f, 5.4f);  // a plain knee pad
             // the boot: a dark sole shape, its lit upper and a lit hem
             Color bootLit = Tone(boot, 0);
             // The sole sits 3.6 below the foot target, and the toe reaches 9.6 toward +x, the
@@ -359,13 +359,13 @@ namespace ClickerSouls
             Barrel(g, Tone(c, 0), ax - 2.8f, ay - 2.6f, 5.6f, 2.6f);              // the greave's cuff over the foot
             R(g, Tone(c, 3), ax - 2.8f, ay - 2.6f, 5.6f, 0.5f);
             // Gold inlay appears only from tier 6.
-            if (tier >= 6) { Trim(g, k.Trim, nKx - 3.4f, nKy + 4.2f, 6.8f, 1.2f); Trim(g, k.Trim, ax - 2.8f, ay - 3.4f, 5.6f, 1f); } // gold inlay seams
+            if (tier >= 6) { Trim(g, k.Trim, kneeX - 3.4f, kneeY + 4.2f, 6.8f, 1.2f); Trim(g, k.Trim, ax - 2.8f, ay - 3.4f, 5.6f, 1f); } // gold inlay seams
             // Highlights and rim light go only on the near leg, which keeps the far leg flatter.
             if (near) {
-                Seg(g, Af(0.4, Tone(c, 5)), hx - 2.6f, hipY + 2f, nKx - 2.8f, nKy - 1f, 0.7f);      // highlight down the thigh
-                Seg(g, Af(0.38, Tone(c, 5)), nKx - 2.3f, nKy + 1f, ax - 2f, ay - 1.5f, 0.7f);       // …and the shin
-                Seg(g, Af(0.32, RimCool), hx + 2.9f, hipY + 2f, nKx + 2.9f, nKy - 1f, 0.6f);        // rim light on the other side
-                Seg(g, Af(0.3, RimCool), nKx + 2.4f, nKy + 1f, ax + 2.2f, ay - 1.5f, 0.6f);
+                Seg(g, Af(0.4, Tone(c, 5)), hx - 2.6f, HipY + 2f, kneeX - 2.8f, kneeY - 1f, 0.7f);      // highlight down the thigh
+                Seg(g, Af(0.38, Tone(c, 5)), kneeX - 2.3f, kneeY + 1f, ax - 2f, ay - 1.5f, 0.7f);       // …and the shin
+                Seg(g, Af(0.32, RimCool), hx + 2.9f, HipY + 2f, kneeX + 2.9f, kneeY - 1f, 0.6f);        // rim light on the other side
+                Seg(g, Af(0.3, RimCool), kneeX + 2.4f, kneeY + 1f, ax + 2.2f, ay - 1.5f, 0.6f);
             }
         }
 
@@ -404,7 +404,7 @@ namespace ClickerSouls
             {
                 // si = 0 is the left plate (sg = −1) in full plate colour, and si = 1 is the right
                 // plate shaded to 0.82.
-                float sg = si == 0 ? -1f : 1f, edge = lx + sg * 2.2f, armp = lx + sg * Upper;
+                float sg = si == 0 ? -1f : 1f, edge = lx + sg * 2.2f, armp = lx + sg * 11.4f;
                 Color c = si == 0 ? plate : Shade(plate, 0.82);
                 PolyPlate(g, c, new[] { new PointF(edge, -38.4f), new PointF(armp, -37.4f), new PointF(armp - sg * 1.6f, -28.6f), new PointF(edge + sg * 0.6f, -29.8f) });
                 R(g, Tone(c, -3), Math.Min(edge, armp), -33.6f, Math.Abs(armp - edge), 0.5f); // hairline seam
@@ -416,8 +416,8 @@ namespace ClickerSouls
             Leather(g, k.Leather, -9f + lx, -49.4f, 18f, 3.5f);
             R(g, Tone(k.Leather, 2), -9f + lx, -49.4f, 18f, 0.5f);
             R(g, Af(0.22, Color.Black), -9f + lx, -46.5f, 18f, 0.9f);
-            R(g, Tone(k.Trim, 0), -2.8f + lx, HandY, 5.6f, 4.6f);
-            R(g, Tone(k.Trim, 3), -2.8f + lx, HandY, 5.6f, 0.5f);
+            R(g, Tone(k.Trim, 0), -2.8f + lx, -50f, 5.6f, 4.6f);
+            R(g, Tone(k.Trim, 3), -2.8f + lx, -50f, 5.6f, 0.5f);
             R(g, Tone(k.Trim, -3), -1.5f + lx, -48.4f, 3f, 1.4f);
         }
 
@@ -426,14 +426,14 @@ namespace ClickerSouls
         private static void DrawGorget(Graphics g, Kit k, Color plate, int tier, float lean)
         {
             // At tier 0 only a leather collar is drawn, and the method returns early.
-            float hipLx = lean * 0.42f;
-            if (tier == 0) { Leather(g, k.Leather, -5f + hipLx, -67f, 10f, 4f); return; }
-            Barrel(g, Tone(plate, 1), -7f + hipLx, -68f, 14f, 5f); // the collar proper
-            R(g, Tone(plate, 3), -7f + hipLx, -68f, 14f, 0.5f);   // thin lit lip
-            R(g, Tone(plate, -4), -7f + hipLx, -63.6f, 14f, 0.5f);
+            float lx = lean * 0.42f;
+            if (tier == 0) { Leather(g, k.Leather, -5f + lx, -67f, 10f, 4f); return; }
+            Barrel(g, Tone(plate, 1), -7f + lx, -68f, 14f, 5f); // the collar proper
+            R(g, Tone(plate, 3), -7f + lx, -68f, 14f, 0.5f);   // thin lit lip
+            R(g, Tone(plate, -4), -7f + lx, -63.6f, 14f, 0.5f);
             // The smaller front lip sits over the lower part of the collar and is drawn after it.
-            Barrel(g, plate, -5.5f + hipLx, -64.5f, 11f, 3.5f);    // the front lip
-            if (tier >= 5) Trim(g, k.Trim, -7f + hipLx, -68.6f, 14f, 1.2f); // the collar's gold seam
+            Barrel(g, plate, -5.5f + lx, -64.5f, 11f, 3.5f);    // the front lip
+            if (tier >= 5) Trim(g, k.Trim, -7f + lx, -68.6f, 14f, 1.2f); // the collar's gold seam
         }
 
         #endregion
