@@ -24,26 +24,26 @@ namespace ClickerSouls
         {
             // TierOf's result picks the switch case below; any value that cases 0 to 6 don't name,
             // including anything above 7, falls to the default celestial branch.
-            int TIER = Art.TierOf(it);
+            int tier = TierOf(it);
 
             // cx is the one horizontal offset added to every piece of plate, so the whole cuirass
             // shifts with lean and twist together.
-            float cx = lean * 0.32f + twist * Art.BossImpact;
+            float cx = lean * 0.32f + twist * 0.55f;
             // gap narrows the torso as it twists: twist 2 gives 1 - 0.07 = 0.93, and from |twist|
             // of about 4.57 upward the 0.16 cap holds it at 0.84.
             float gap = 1f - Math.Min(0.16f, Math.Abs(twist) * 0.035f);
-            float SIDE = 0.5f * breath;
-            float top = -64f - SIDE * 0.4f;
+            float swell = 0.5f * breath;
+            float top = -64f - swell * 0.4f;
             float botInner = -47f;
             // With breath 0 the plate runs from -64 to -47, so h is 17; each unit of breath adds
-            // 0.5 to SIDE, lifts top by 0.2 and adds 0.2 to h.
+            // 0.5 to swell, lifts top by 0.2 and adds 0.2 to h.
             float h = botInner - top;
             Color trim = k.Trim;
 
             // The same outline arguments go to RimForm after the plate, so the clip and the rim
             // follow one shape; the using block disposes the path once the plate is drawn.
             using (var outline = CuirassForm(cx, top, botInner,
-                                             SIDE * gap, gap))
+                                             swell * gap, gap))
             {
                 // Restoring this state after the shading bands removes both the clip and the
                 // horizontal scale before the rim; without it both would carry into the rim and
@@ -56,20 +56,20 @@ namespace ClickerSouls
                 // The plate is drawn in a horizontally scaled space.
                 g.ScaleTransform(1.16f * gap, 1f);
 
-                // ---- 1-3. plate ----
-                switch (TIER)
+                // ---- plate ----
+                switch (tier)
                 {
                 case 0: // quilted: a gambeson, no metal at all
-                    // The backing runs one unit past h, and the cloth is widened by SIDE on each
+                    // The backing runs one unit past h, and the cloth is widened by swell on each
                     // side so breathing swells it.
                     R(g, Tone(c, -4), -11.5f + cx, top, 23f, h + 1f);
-                    ClothPanel(g, c, -11f + cx - SIDE, top,
-                               22f + SIDE * 2f, h, 6, 0.3f);
+                    ClothPanel(g, c, -11f + cx - swell, top,
+                               22f + swell * 2f, h, 6, 0.3f);
                     // Four quilting seams 3.4 apart, at top + 3.4 through top + 13.6, all inside
                     // the 17-unit plate at breath 0.
                     for (int q = 0; q < 4; q++)
-                        R(g, Tone(c, -3), -11f + cx - SIDE, top + 3.4f + q * 3.4f,
-                          22f + SIDE * 2f, 0.5f);
+                        R(g, Tone(c, -3), -11f + cx - swell, top + 3.4f + q * 3.4f,
+                          22f + swell * 2f, 0.5f);
                     // a fur-trimmed hem
                     Leather(g, k.Leather, -12f + cx, -53f, 24f, 3f);
                     // A trim-tone square over the hem strap, slightly above and taller than it:
@@ -82,8 +82,8 @@ namespace ClickerSouls
                     // Mail is laid first and the narrower 16-wide leather vest over it, so the
                     // mail shows only along the sides.
                     R(g, Tone(c, -4), -12f + cx, top, 24f, h + 3f);
-                    Chain(g, c, -11.5f + cx - SIDE, top,
-                          23f + SIDE * 2f, h + 2f);
+                    Chain(g, c, -11.5f + cx - swell, top,
+                          23f + swell * 2f, h + 2f);
                     Leather(g, Art.Shade(k.Leather, 0.9), -8f + cx, top + 2f,
                             16f, h - 5f);
                     // A dark centre seam down the vest; the rivet rows at -6 and +5 flank it, each
@@ -97,10 +97,10 @@ namespace ClickerSouls
                     break;
 
                 case 2: // iron: three sculpted plates around a fluted centre strip
-                    // A steel panel widened by SIDE on each side; the three strips after it make
+                    // A steel panel widened by swell on each side; the three strips after it make
                     // the fluted centre: a lit 2.4-wide ridge, a brighter left edge and a dark
                     // right edge.
-                    Steel(g, c, -11f + cx - SIDE, top, 22f + SIDE * 2f, h);
+                    Steel(g, c, -11f + cx - swell, top, 22f + swell * 2f, h);
                     R(g, Tone(c, 2), -1.2f + cx, top + 1f, 2.4f, h - 2f);
                     R(g, Tone(c, 3), -1.2f + cx, top + 1f, 0.5f, h - 2f);
                     R(g, Tone(c, -3), 1.2f + cx, top + 1f, 0.5f, h - 2f);
@@ -124,9 +124,9 @@ namespace ClickerSouls
                         {
                             float ex = -11f + cx + e * 3.2f + (row % 2) * 1.6f;
                             float ey = top + row * 2.9f;
-                            // A scale whose left edge lies beyond RestAng + cx is skipped; the
+                            // A scale whose left edge lies beyond 10 + cx is skipped; the
                             // rest of its row still draws.
-                            if (ex > RestAng + cx) continue;
+                            if (ex > 10f + cx) continue;
                             // Even rows use the plate colour and odd rows a 0.86 shade, giving the
                             // alternating bands.
                             Color sh = (row % 2 == 0) ? c : Shade(c, 0.86);
@@ -154,10 +154,9 @@ namespace ClickerSouls
                     break;
 
                 case 4: // lamellar: riveted lames behind which a darker layer reads
-                    // The plate's lower right corner takes its x from RestAng + cx.
-                    PolyPlate(g, c, new PointF[] {
+                                        PolyPlate(g, c, new PointF[] {
                         new PointF(-12f + cx, top), new PointF(12f + cx, top),
-                        new PointF(RestAng + cx, botInner), new PointF(-10f + cx, botInner) });
+                        new PointF(10f + cx, botInner), new PointF(-10f + cx, botInner) });
                     R(g, Tone(c, 3), -1.4f + cx, top + 1f, 2.8f, h - 2f);
                     // Three chevron pairs 3.6 apart from top + 5: each dark line runs from ±8 in
                     // to the centre 3 units lower, with a thin lit line one unit below it.
@@ -179,7 +178,7 @@ namespace ClickerSouls
                     // layer.
                     PolyPlate(g, Shade(c, 0.78), new PointF[] {
                         new PointF(-12f + cx, top), new PointF(12f + cx, top),
-                        new PointF(RestAng + cx, botInner), new PointF(-10f + cx, botInner) });
+                        new PointF(10f + cx, botInner), new PointF(-10f + cx, botInner) });
                     // The centre strip goes down first: each row's left barrel ends at -1.6 and
                     // its right barrel starts at 1.6, leaving this 3.2-wide strip visible between
                     // them.
@@ -247,10 +246,10 @@ namespace ClickerSouls
                     }
                     R(g, Tone(c, 3), -1.8f + cx, top, 3.6f, h);
                     Gem(g, k.Ember, cx, -56, 5);
-                    // Ember seams run from (cx ± 3, -56) out to x = cx ± RestAng at y -62.
+                    // Ember seams run from (cx ± 3, -56) out to x = cx ± 10 at y -62.
                     for (int s = -1; s <= 1; s += 2)  // ember seams from the core
                         Seg(g, Color.FromArgb(200, k.Ember), cx + s * 3f, -56f,
-                            cx + s * RestAng, -62f, 0.5f);
+                            cx + s * 10f, -62f, 0.5f);
                     Trim(g, trim, -13f + cx, top - 1.4f, 26, 1.6f);
                     break;
                 }
@@ -271,7 +270,7 @@ namespace ClickerSouls
             }
 
             // The rim: unclipped, drawn after the plate.
-            RimForm(g, c, cx, top, botInner, SIDE * gap, gap);
+            RimForm(g, c, cx, top, botInner, swell * gap, gap);
         }
 
         /// <summary>
@@ -282,9 +281,9 @@ namespace ClickerSouls
         private static void DrawPauldron(Graphics g, Kit k, Item it, Color c,
                                          float lean, bool near, float twist)
         {
-            int TIER = Art.TierOf(it);
+            int tier = TierOf(it);
             // Twisting toward the weapon narrows the pauldron on one side.
-            float pcx = lean * (near ? 0.36f : 0.22f) + twist * (near ? 1.25f : Art.BossImpact);
+            float pcx = lean * (near ? 0.36f : 0.22f) + twist * (near ? 1.25f : 0.55f);
             float s = near ? -1f : 1f;
             // The multiplier is 0 when near matches twist > 0, so that shoulder keeps gap 1, and
             // the other narrows by min(0.22, |twist| * 0.05): near with twist -3 gives 0.85, near
@@ -298,33 +297,33 @@ namespace ClickerSouls
             Color trim = k.Trim;
             const float py = -68f;
 
-            if (TIER == 0) // a padded leather mass over the shoulder
+            if (tier == 0) // a padded leather mass over the shoulder
             {
-                // pxV is the left edge: the near piece starts 8.6 left of sx and the far piece 1.4
+                // px is the left edge: the near piece starts 8.6 left of sx and the far piece 1.4
                 // left, so the 10-wide mass sits outboard of sx on either side.
-                float pxV = sx + (s < 0f ? -8.6f : -1.4f);
-                Ell(g, Tone(pc, -3), pxV, py + 1.4f, 10f, 9.2f);
-                Ell(g, Tone(pc,  0), pxV + 0.5f, py + 1.9f, 9f, 7.6f);
-                Ell(g, Tone(pc,  3), pxV + (s < 0f ? 1f : 3.6f), py + 2.4f, 4.4f, 3.2f);
-                Leather(g, k.Leather, pxV, py + 6.4f, 10f, 1.8f);
+                float px = sx + (s < 0f ? -8.6f : -1.4f);
+                Ell(g, Tone(pc, -3), px, py + 1.4f, 10f, 9.2f);
+                Ell(g, Tone(pc,  0), px + 0.5f, py + 1.9f, 9f, 7.6f);
+                Ell(g, Tone(pc,  3), px + (s < 0f ? 1f : 3.6f), py + 2.4f, 4.4f, 3.2f);
+                Leather(g, k.Leather, px, py + 6.4f, 10f, 1.8f);
                 return;
             }
 
-            if (TIER == 1) // rounded leather over chain
+            if (tier == 1) // rounded leather over chain
             {
                 // The same placement for tier 1 with a larger mass, its backing 11.6 wide.
-                float pxV = sx + (s < 0f ? -9.4f : -1.4f);
-                Ell(g, Tone(pc, -4), pxV - 0.5f, py + 0.6f, 11.6f, 11f);
-                Chain(g, pc, pxV, py + 1.4f, 10.6f, 8.6f);
-                R(g, Tone(pc, 3), pxV + 0.6f, py + 1.4f, 9.4f, 0.5f);
+                float px = sx + (s < 0f ? -9.4f : -1.4f);
+                Ell(g, Tone(pc, -4), px - 0.5f, py + 0.6f, 11.6f, 11f);
+                Chain(g, pc, px, py + 1.4f, 10.6f, 8.6f);
+                R(g, Tone(pc, 3), px + 0.6f, py + 1.4f, 9.4f, 0.5f);
                 return;
             }
 
             // plated tiers: a dome over stacked lames
-            int rows = TIER >= 4 ? 3 : 2;
+            int rows = tier >= 4 ? 3 : 2;
             // The lame reach is 9.4 for tiers 2 and 3, 10.6 for tiers 4 and 5 and 11.6 for tiers 6
             // and up, all times gap; tiers 4 and up get three rows instead of two.
-            float span = (TIER >= 6 ? 11.6f : TIER >= 4 ? 10.6f : 9.4f) * gap;
+            float span = (tier >= 6 ? 11.6f : tier >= 4 ? 10.6f : 9.4f) * gap;
             // inner sits 1.2 inside sx and outer lies span outward; because s flips, outer can be
             // left of inner, which is why the shadow, trim and ember bounds use Min and Abs.
             float inner = sx - 1.2f * s, outer = sx + s * span;
@@ -332,18 +331,18 @@ namespace ClickerSouls
                 Math.Abs(outer - inner) + 1f, 5.5f);
 
             // one oval plate over a slightly larger shadow plate
-            float r = 8.6f + (TIER >= 6 ? 1.6f : 0f);
-            // The dome is 8.6 wide, or 10.2 from tier 6; pxV2 centres it on sx and then nudges it
+            float r = 8.6f + (tier >= 6 ? 1.6f : 0f);
+            // The dome is 8.6 wide, or 10.2 from tier 6; domeX centres it on sx and then nudges it
             // 1.4 outward.
-            float pxV2 = sx - r * 0.5f + s * 1.4f;
+            float domeX = sx - r * 0.5f + s * 1.4f;
             // Four nested ellipses from shadow to glint, each smaller and brighter, offset toward
             // the upper left of the dome.
-            Ell(g, Tone(pc, -4), pxV2 - 0.7f, py - 1.8f, r + 1.4f, 9f);
-            Ell(g, Tone(pc, 1),  pxV2,         py - 1.3f, r, 7.8f);
-            Ell(g, Tone(pc, 3),  pxV2 + r * 0.14f, py - 0.7f, r * 0.42f, 2.6f);
-            Ell(g, Tone(pc, 5),  pxV2 + r * 0.2f,  py - 0.4f, r * 0.17f, 1.2f);
-            Seg(g, Af(0.28, RimCool), pxV2 + r * 0.88f, py + 0.6f,
-                pxV2 + r * 0.74f, py + 4.4f, 0.7f);
+            Ell(g, Tone(pc, -4), domeX - 0.7f, py - 1.8f, r + 1.4f, 9f);
+            Ell(g, Tone(pc, 1),  domeX,         py - 1.3f, r, 7.8f);
+            Ell(g, Tone(pc, 3),  domeX + r * 0.14f, py - 0.7f, r * 0.42f, 2.6f);
+            Ell(g, Tone(pc, 5),  domeX + r * 0.2f,  py - 0.4f, r * 0.17f, 1.2f);
+            Seg(g, Af(0.28, RimCool), domeX + r * 0.88f, py + 0.6f,
+                domeX + r * 0.74f, py + 4.4f, 0.7f);
 
             // Lames draw from the bottom row up, so each higher row, with row 0 last, overlaps the
             // one below.
@@ -352,25 +351,25 @@ namespace ClickerSouls
                 float fr = (float)row / rows;
                 float ey = py + 2.4f + row * 3.1f;
                 // The outer tip hangs below the inner edge by 2.6 - fr * 1.2, and tipx pulls in by
-                // fr * 1.6; for tier 4, row 2 gives fr 0.667, ey -59.4, fx -57.6, a tip 1.07
+                // fr * 1.6; for tier 4, row 2 gives fr 0.667, ey -59.4, tipY -57.6, a tip 1.07
                 // inside outer.
-                float fx = ey + 2.6f - fr * 1.2f;
+                float tipY = ey + 2.6f - fr * 1.2f;
                 float tipx = outer - s * fr * 1.6f;
                 // Row 0 keeps the base tone and deeper rows darken: row 1 takes -2, row 2 takes
                 // -3.
                 Color pp = row == 0 ? Tone(pc, 0) : Tone(pc, -1 - row);
                 PolyPlate(g, pp, new PointF[] {
-                    new PointF(inner, ey), new PointF(tipx, fx),
-                    new PointF(tipx - s * 0.8f, fx + 4.2f), new PointF(inner, ey + 4.4f) });
-                Seg(g, Tone(pp, 4), inner + s * 0.6f, ey + 0.5f, tipx - s * 0.8f, fx + 0.5f, 0.5f);
+                    new PointF(inner, ey), new PointF(tipx, tipY),
+                    new PointF(tipx - s * 0.8f, tipY + 4.2f), new PointF(inner, ey + 4.4f) });
+                Seg(g, Tone(pp, 4), inner + s * 0.6f, ey + 0.5f, tipx - s * 0.8f, tipY + 0.5f, 0.5f);
                 Seg(g, Af(0.42, Color.Black), inner, ey + 4.2f,
-                    tipx - s * 0.8f, fx + 4.2f, 0.8f);
+                    tipx - s * 0.8f, tipY + 4.2f, 0.8f);
                 // Tier 3 and up add one rivet near each lame's tip.
-                if (TIER >= 3)
-                    Rivet(g, pp, tipx - s * 2.2f, fx + 2f);
+                if (tier >= 3)
+                    Rivet(g, pp, tipx - s * 2.2f, tipY + 2f);
             }
 
-            if (TIER == 4 || TIER == 5) // a raised point with a notch at its edge
+            if (tier == 4 || tier == 5) // a raised point with a notch at its edge
             {
                 Tri(g, Tone(pc, 1), outer - s * 3.2f, py + 1.2f,
                     outer + s * 0.6f, py + 2.4f, outer - s * 0.4f, py - 3.4f);
@@ -378,7 +377,7 @@ namespace ClickerSouls
                     outer - s * 1.6f, py + 1.8f, outer - s * 1.4f, py - 2.6f);
             }
 
-            if (TIER == 6) // gilded pinnacles on a trim base
+            if (tier == 6) // gilded pinnacles on a trim base
             {
                 // Four pinnacles, each base stepping 2.2 outward and 0.8 higher, with apexes
                 // spreading 3.2 apart and rising 2.4 more each step.
@@ -392,7 +391,7 @@ namespace ClickerSouls
                      Math.Abs(outer - inner), 1.3f);
             }
 
-            if (TIER == 7) // rising blades over an ember line
+            if (tier == 7) // rising blades over an ember line
             {
                 // Three blades, each base 3.2 further out and 1 higher, with apexes spreading 4.4
                 // apart and rising 3.2 each step.
@@ -421,18 +420,18 @@ namespace ClickerSouls
             float d = (float)Math.Sqrt(dx * dx + dy * dy);
             // With the hand on the shoulder there is no direction, so the elbow goes 11.4 straight
             // along +x, and the method returns before dividing by d.
-            if (d < 0.01f) { mx = sx + 11.4f; my = sy; return; }
+            if (d < 0.01f) { mx = sx + Upper; my = sy; return; }
             // a is d clamped to 1.35..21.45, 0.35 inside the reachable range, so the triangle
             // always closes; past 21.45 the hand is not moved, so the forearm drawn to it is
             // longer than 10.4.
-            float a = Math.Min(d, 11.4f + 10.4f - 0.35f);
-            a = Math.Max(a, Math.Abs(10.4f - 11.4f) + 0.35f);
+            float a = Math.Min(d, Upper + Fore - 0.35f);
+            a = Math.Max(a, Math.Abs(Fore - Upper) + 0.35f);
             float ux = dx / d, uy = dy / d;
             // along is the law-of-cosines distance from the shoulder to the foot of the elbow's
             // perpendicular, and perp is the elbow's offset from that line; with the hand 20 to
             // the right, along ≈ 10.55 and perp ≈ 4.33.
-            float along = (a * a + 11.4f * 11.4f - 10.4f * 10.4f) / (2f * a);
-            float perp = (float)Math.Sqrt(Math.Max(0f, 11.4f * 11.4f - along * along));
+            float along = (a * a + Upper * Upper - Fore * Fore) / (2f * a);
+            float perp = (float)Math.Sqrt(Math.Max(0f, Upper * Upper - along * along));
             // (-uy, ux) is the direction turned a right angle; side flips it, so in that example
             // the near elbow lands at (10.55, 4.33) and the far one at (10.55, -4.33).
             float side = near ? 1f : -1f;
@@ -455,7 +454,7 @@ namespace ClickerSouls
                 // cloth and leather sleeves: two plain limbs, chain over the
                 // upper arm for leather, a soft shadow at the elbow
                 Limb(g, Shade(pc, 0.86), sx, sy, mx, my, w);
-                Limb(g, Shade(pc, 0.78), mx, my, ex, ey, w * HeadScale);
+                Limb(g, Shade(pc, 0.78), mx, my, ex, ey, w * 0.84f);
                 // The mail covers the upper arm's bounding box, padded by w across and 0.8w down,
                 // so it fits whichever way the arm points.
                 if (tier == 1)
@@ -513,16 +512,16 @@ namespace ClickerSouls
                 Seg(g, Tone(pc, -3), Lerp(mx, ex, 0.35f), Lerp(my, ey, 0.35f),
                     Lerp(mx, ex, 0.85f), Lerp(my, ey, 0.85f), 0.5f);
             }
-            // From tier 6, the band starts at the Lerp point set by BossImpact and ends at the
+            // From tier 6, the band starts 55% of the way along the forearm and ends at the
             // hand, lowered by 0.2w and 0.18w.
             if (tier >= 6)
             {
                 // a trim band along the forearm
-                Seg(g, Tone(k.Trim, 0), Lerp(mx, ex, BossImpact), Lerp(my, ey, BossImpact) + w * 0.2f,
+                Seg(g, Tone(k.Trim, 0), Lerp(mx, ex, 0.55f), Lerp(my, ey, 0.55f) + w * 0.2f,
                     ex, ey + w * 0.18f, 0.8f);
             }
             // round the wrist end of the forearm against the gauntlet
-            Ell(g, Tone(pc, 0), ex - w * 0.46f, ey - w * 0.42f, w * 0.92f, w * HeadScale);
+            Ell(g, Tone(pc, 0), ex - w * 0.46f, ey - w * 0.42f, w * 0.92f, w * 0.84f);
             // The highlight sits up and left of the wrist ellipse's centre.
             Ell(g, Tone(pc, 3), ex - w * 0.34f, ey - w * 0.36f, w * 0.44f, w * 0.3f);
         }
@@ -573,9 +572,8 @@ namespace ClickerSouls
                     new PointF(-1.2f, -3.3f), new PointF(1.6f, -2.5f),
                     new PointF(2.4f, -1f), new PointF(-0.2f, -1.7f) });
                 R(g, Af(0.30, Color.Black), -0.6f, -1.4f, 2.8f, 0.5f);   // thumb crease
-                // Both shadow strips use BossImpact as their width.
-                R(g, Af(0.40, Color.Black), -2.4f, -2f, BossImpact, 4f); // knuckle shadow
-                R(g, Af(0.40, Color.Black), 2.75f, -2f, BossImpact, 4f); // thumb shadow
+                                R(g, Af(0.40, Color.Black), -2.4f, -2f, 0.55f, 4f); // knuckle shadow
+                R(g, Af(0.40, Color.Black), 2.75f, -2f, 0.55f, 4f); // thumb shadow
                 // Trim across the cuff's top from tier 5, and one rivet on the palm from tier 7.
                 if (tier >= 5) Trim(g, k.Trim, -3.9f, -3.9f, 3.6f, 1f);
                 if (tier >= 7) Rivet(g, c, 0.2f, 0.4f);
