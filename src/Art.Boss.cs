@@ -110,9 +110,9 @@ namespace ClickerSouls
             R(g, Color.FromArgb(220, 255, 255, 255), x - 1, y - 3 + dy, 2, 2);
             // Ground shadow + upward glow beam
             R(g, Color.FromArgb(95, 0, 0, 0), x - 6, y + 8, 12, 2);
-            // GlowLevels small rectangles stacked 2 px apart upward, with alpha falling linearly
+            // Sixteen small rectangles stacked 2 px apart upward, with alpha falling linearly
             // from 46 times pulse toward zero at the top.
-            for (int i = 0; i < GlowLevels; i++) R(g, Color.FromArgb((int)(46 * pulse * (1f - (float)i / GlowLevels)), c), x - 1, y - 10 - i * 2 + dy, 3, 2);
+            for (int i = 0; i < 16; i++) R(g, Color.FromArgb((int)(46 * pulse * (1f - (float)i / 16)), c), x - 1, y - 10 - i * 2 + dy, 3, 2);
         }
 
         public static void Plate(Graphics g, Color c, float x, float y, float w, float h)
@@ -295,18 +295,18 @@ namespace ClickerSouls
             // After death reaches 0.4 the eyes dim toward a dull grey, e.g. death 0.7 gives a 50%
             // blend.
             if (death > 0.4f) p.Eye = Blend(p.Eye, Color.FromArgb(44, 36, 36), (death - 0.4f) / 0.6f);
-            float töt = 0f, leap = 0f;
+            float rear = 0f, lunge = 0f;
             // Attack phases: up to 0.45 the rear eases in to 1; from 0.45 to 0.62 rear hands
             // linearly over to lunge; after 0.62 the lunge eases back to 0. E.g. atk 0.535 gives
             // lunge 0.5 and rear 0.5.
             if (atk > 0f)
             {
-                if (atk < 0.45f) töt = Ease(atk / 0.45f);
-                else if (atk < 0.62f) { leap = (atk - 0.45f) / 0.17f; töt = 1f - leap; }
-                else leap = 1f - Ease((atk - .62f) / .38f);
+                if (atk < 0.45f) rear = Ease(atk / 0.45f);
+                else if (atk < 0.62f) { lunge = (atk - 0.45f) / 0.17f; rear = 1f - lunge; }
+                else lunge = 1f - Ease((atk - .62f) / .38f);
             }
             // Rearing shifts the figure 6 px toward +x and lunging up to 16 px toward -x.
-            float dx = töt * 6f - leap * 16f;
+            float dx = rear * 6f - lunge * 16f;
             GraphicsState gs = g.Save();
             // A hit adds a 4 px shove, and the x position snaps to the nearest half pixel to limit
             // shimmer.
@@ -329,11 +329,11 @@ namespace ClickerSouls
                 // ellipse.
                 Ell(g, Color.FromArgb(taper ? 45 : 120, 0, 0, 0), taper ? -16f : -sw / 2f, -5, taper ? 32f : sw, taper ? 7 : 11);
             }
-            if (töt > 0.25f && death <= 0)
+            if (rear > 0.25f && death <= 0)
             {
                 // Aura alpha rises from 0 at rear 0.25 to 70 at rear 1, and each of the four rings
                 // is larger and 14 alpha fainter.
-                int al = (int)(70 * (töt - 0.25f) / 0.75f);
+                int al = (int)(70 * (rear - 0.25f) / 0.75f);
                 float sw = SilhouetteWidth(kind);
                 for (int i = 0; i < 4; i++)
                     Ell(g, Color.FromArgb(Math.Max(0, al - i * 14), a.Accent), -sw / 2 - 6 - i * 5, -108 - i * 6, sw + 12 + i * 10, 116 + i * 12);
@@ -343,10 +343,10 @@ namespace ClickerSouls
             {
                 // The rim passes come first, so the real body covers them and only their offset
                 // edges show as tinted outlines.
-                RimPass(g, kind, FlatPal(Blend(a.Accent, Color.FromArgb(198, 216, 244), 0.55)), t, töt, leap, elite, 1.5f, 0.5f);
-                RimPass(g, kind, FlatPal(Color.FromArgb(255, 244, 214)), t, töt, leap, elite, -1.2f, -1.2f);
+                RimPass(g, kind, FlatPal(Blend(a.Accent, Color.FromArgb(198, 216, 244), 0.55)), t, rear, lunge, elite, 1.5f, 0.5f);
+                RimPass(g, kind, FlatPal(Color.FromArgb(255, 244, 214)), t, rear, lunge, elite, -1.2f, -1.2f);
             }
-            Kind(g, kind, p, t, töt, leap, elite);
+            Kind(g, kind, p, t, rear, lunge, elite);
             g.Restore(gs);
         }
 
@@ -412,12 +412,12 @@ namespace ClickerSouls
         // Robed, horned figure holding a skull.
         static void Hollow(Graphics g, Pal p, float t, float rear, float lunge, bool elite)
         {
-            // Sway and float_ are idle waves at different rates, so the torso drift and the rib
+            // Sway and hover are idle waves at different rates, so the torso drift and the rib
             // bob stay out of step.
-            float sway = (float)Math.Sin(t * 1.5f) * 1.6f, float_ = (float)Math.Sin(t * 2.2f);
-            float hxA = RestDx + sway;
+            float sway = (float)Math.Sin(t * 1.5f) * 1.6f, hover = (float)Math.Sin(t * 2.2f);
+            float hxA = -21f + sway;
             // ArmA combines forward lunge and backward rear into one arm swing.
-            float armA = lunge * 30f - rear * RestAng;
+            float armA = lunge * 30f - rear * 10f;
             // Legs (far, then near).
             Color near = p.Dark, far = Tone(p.Body, -1);
             // Side 0 draws in Darker as the far limb, then side 1 draws on top in the near colour.
@@ -425,30 +425,30 @@ namespace ClickerSouls
             {
                 float s = side == 0 ? 1f : -1f;
                 Color bone = side == 0 ? p.Darker : near;
-                float outer = side == 0 ? 7f : -8f, elbw = side == 0 ? 15f : -16f, wrst = side == 0 ? 8f : -9f;
-                Limb(g, bone, outer, -54, elbw, -28, 7);
-                Ell(g, Tone(bone, 1), elbw - 4, -31, 8, 7);
-                Limb(g, bone, elbw, -28, wrst, -5, 6);
-                R(g, Tone(bone, -2), wrst - 8, -5, 17, 5);
-                R(g, Tone(bone, 1), wrst - 8, -5, 17, 0.5f);
+                float outer = side == 0 ? 7f : -8f, knee = side == 0 ? 15f : -16f, ankle = side == 0 ? 8f : -9f;
+                Limb(g, bone, outer, -54, knee, -28, 7);
+                Ell(g, Tone(bone, 1), knee - 4, -31, 8, 7);
+                Limb(g, bone, knee, -28, ankle, -5, 6);
+                R(g, Tone(bone, -2), ankle - 8, -5, 17, 5);
+                R(g, Tone(bone, 1), ankle - 8, -5, 17, 0.5f);
                 // Three toes spaced 5 px apart, with s flipping their run for each side.
-                for (int f = 0; f < 3; f++) Tri(g, Tone(p.Bone, 0), wrst - 7 + f * 5 * s, -1, wrst - 5 + f * 5 * s, -1, wrst - 6 + f * 5 * s, 2);
-                Seg(g, Tone(bone, 1), outer, -52, elbw, -30, 0.5f);
+                for (int f = 0; f < 3; f++) Tri(g, Tone(p.Bone, 0), ankle - 7 + f * 5 * s, -1, ankle - 5 + f * 5 * s, -1, ankle - 6 + f * 5 * s, 2);
+                Seg(g, Tone(bone, 1), outer, -52, knee, -30, 0.5f);
             }
             // Torso.
-            PointF[] hornL = { new PointF(-13, -58), new PointF(13, -58), new PointF(9 + sway, -106), new PointF(hxA, -101) };
+            PointF[] torso = { new PointF(-13, -58), new PointF(13, -58), new PointF(9 + sway, -106), new PointF(hxA, -101) };
             // The outline shape is filled three times: darkest first, then Shrink-ed and Shift-ed
             // copies on top in base and lighter tones.
-            Poly(g, Tone(near, -3), hornL);
-            Poly(g, near, Shrink(hornL, 0.5f));
-            Poly(g, Tone(near, 1), Shift(Shrink(hornL, 2f), -1.4f, -1));
+            Poly(g, Tone(near, -3), torso);
+            Poly(g, near, Shrink(torso, 0.5f));
+            Poly(g, Tone(near, 1), Shift(Shrink(torso, 2f), -1.4f, -1));
             Poly(g, Tone(near, -4), new[] { new PointF(4f, -58), new PointF(13, -58), new PointF(9 + sway, -106), new PointF(2 + sway, -103) });
             R(g, Tone(p.Bone, -1), 3 + sway, -102, 4, 42);
             R(g, Tone(p.Bone, 2), 3 + sway, -102, 0.5f, 42);
-            // Five ribs, each 2 px narrower than the one above, bobbing half as much as float_.
+            // Five ribs, each 2 px narrower than the one above, bobbing half as much as hover.
             for (int i = 0; i < 5; i++)
             {
-                float y = -98 + i * 8 + float_ * 0.5f, wid = 18 - i * 2;
+                float y = -98 + i * 8 + hover * 0.5f, wid = 18 - i * 2;
                 Seg(g, Tone(p.Darker, -1), 3 + sway, y, 3 + sway - wid, y + 3, 3);
                 Seg(g, Tone(p.Bone, 0), 3 + sway, y - 0.6f, 3 + sway - wid, y + 2.4f, 1.4f);
                 Seg(g, Tone(p.Bone, 3), 3 + sway, y - 1, 3 + sway - wid * 0.7f, y + 1.2f, 0.5f);
@@ -479,15 +479,15 @@ namespace ClickerSouls
             // The far arm's elbow follows the idle wave plus armA, and lunging lifts it by up to
             // 12 px.
             float wx = -35f - raise, wy = -80 - lunge * 12;
-            Limb(g, far, RestDx + sway, -111, wx, wy, 6.4f);
-            Seg(g, Tone(far, 2), RestDx + sway, -113, wx, wy - 2, 1.2f);
+            Limb(g, far, -21f + sway, -111, wx, wy, 6.4f);
+            Seg(g, Tone(far, 2), -21f + sway, -113, wx, wy - 2, 1.2f);
             Ell(g, Tone(far, 1), wx - 4, wy - 3.4f, 8, 7);
             float clawx = -33f - raise - lunge * 8, clawy = -47f - lunge * 22;
             Limb(g, Tone(p.Bone, -1), wx, wy, clawx, clawy, 5);
             Seg(g, Tone(p.Bone, 2), wx, wy - 1.6f, clawx, clawy - 1.6f, 0.5f);
             Claw(g, Tone(p.Bone, 1), clawx, clawy, -1);
             // Neck and skull
-            float hx = RestDx + sway - lunge * 4, hy = -122;
+            float hx = -21f + sway - lunge * 4, hy = -122;
             Limb(g, near, -14 + sway, -110, hx + 6, hy + 5, 8);
             for (int i = 0; i < 3; i++) R(g, Tone(near, -3), -16 + sway + i * 3, -114 + i, 1.4f, 7);
             Skull(g, p, hx, hy, 26, 18);
@@ -529,17 +529,16 @@ namespace ClickerSouls
             // Six teeth spread evenly across the dark mouth strip.
             for (int i = 0; i < 6; i++) R(g, Tone(bone, 2), hx - w * .28f + i * (w * .104f), hy + h * .29f, w * .055f, h * .15f);
             Wear(g, bone, hx - w * .4f, hy - h * .8f, w * .8f, h * .5f, 33, 4);
-            // RX and rY are the x positions of the left and right eye glows, and rEy is their
-            // shared height.
-            float rX = hx - w * .26f, rY = hx + w * .22f; float rEy = hy - h * .3f;
+            // The left and right eye glows share one height.
+            float leftEyeX = hx - w * .26f, rightEyeX = hx + w * .22f; float eyeY = hy - h * .3f;
             // The soft glows come before the solid eye squares and their pale highlights, so the
             // squares sit on top.
-            Glow(g, p.Eye, rX + 1, rEy + 1, 7, 7, 130);
-            Glow(g, p.Eye, rY + 1, rEy + 1, 7, 7, 130);
-            R(g, p.Eye, rX - 1, rEy, 4, 4);
-            R(g, p.Eye, rY - 1, rEy, 4, 4);
-            R(g, Color.FromArgb(235, 255, 250, 236), rX, rEy + 1, 1.6f, 1.6f);
-            R(g, Color.FromArgb(235, 255, 250, 236), rY, rEy + 1, 1.6f, 1.6f);
+            Glow(g, p.Eye, leftEyeX + 1, eyeY + 1, 7, 7, 130);
+            Glow(g, p.Eye, rightEyeX + 1, eyeY + 1, 7, 7, 130);
+            R(g, p.Eye, leftEyeX - 1, eyeY, 4, 4);
+            R(g, p.Eye, rightEyeX - 1, eyeY, 4, 4);
+            R(g, Color.FromArgb(235, 255, 250, 236), leftEyeX, eyeY + 1, 1.6f, 1.6f);
+            R(g, Color.FromArgb(235, 255, 250, 236), rightEyeX, eyeY + 1, 1.6f, 1.6f);
         }
     }
 }
