@@ -45,7 +45,7 @@ namespace ClickerSouls {
                 // Upper arm.
 
                 Barrel(g, dim, fore, -48f,
-                    RestAng, 16f);
+                    10f, 16f);
                 Barrel(g, Tone(dim, 1),
                     fore - 1, -33f,       12f, 6f);
                 // Elbow point.
@@ -101,13 +101,13 @@ namespace ClickerSouls {
             // ---------------------------------------------------------------- head
 
             // The upper body, drawn over the chest.
-            PointF[] neck = new[] {
+            PointF[] breastplate = new[] {
                 new PointF(-17 + breathe, -110), new PointF(17 + breathe, -110),
-                new PointF(13, NeckY),           new PointF(-13, NeckY)
+                new PointF(13, -66f),           new PointF(-13, -66f)
             };
-            // The top corners move with breathe and the bottom corners at NeckY do not, so the
+            // The top corners move with breathe and the bottom corners at -66 do not, so the
             // upper body leans with the breath instead of sliding as a whole.
-            PolyPlate(g, dull, neck);
+            PolyPlate(g, dull, breastplate);
             // A centre ridge, then a half-unit highlight drawn over its left edge.
             R(g, Tone(dull, 3), -2 + breathe, -108, 4, 42);
             R(g, Tone(dull, 4), -2 + breathe, -108, 0.5f,
@@ -149,7 +149,7 @@ namespace ClickerSouls {
                 sx = sign * 18 + breathe;
 
                 Ell(g, Tone(dull, -4),   sx -
-                    RestAng, -116, 20, 14);
+                    10f, -116, 20, 14);
 
                 // m counts down, so the lowest and narrowest lame (m == 2, at y -107.2) is drawn
                 // first and the top lame (m == 0, width 18) ends up over it. Each step narrows the
@@ -193,10 +193,10 @@ namespace ClickerSouls {
             float hx = -3 + breathe;
 
             PolyPlate(g, dull, new[] {new PointF(hx - 11,
-                -114), new PointF(hx + RestAng, -116),
+                -114), new PointF(hx + 10f, -116),
                     new PointF(hx + 11, -114),
                     new PointF(hx
-                    + RestAng, -112), new PointF(hx + RestAng, -114)});
+                    + 10f, -112), new PointF(hx + 10f, -114)});
             // The helm is 22 wide from hx - 11, so it is centred on hx. The lighter band drawn
             // next covers its first 7 units.
             Barrel(g, dull, hx - 11, -136, 22, 22);
@@ -205,7 +205,7 @@ namespace ClickerSouls {
                 7); // top plate
             R(g,
                 Tone(dull, 4),
-                hx - RestAng, -136,
+                hx - 10f, -136,
                 20, 0.5f);
             // The dark band at -115 lines up with the helm's lower edge (-136 + 22 = -114).
             R(g, Tone(dull, -4), hx - 11, -115, 22, 1.4f);
@@ -242,10 +242,10 @@ namespace ClickerSouls {
 
             // The blade, rotated about the hand as it rears back and lunges.
             GraphicsState a = g.Save();
-            // From here on, drawing is in a frame whose origin is the hand at (RestDx + breathe,
+            // From here on, drawing is in a frame whose origin is the hand at (-21 + breathe,
             // -98), and the rotation that follows turns its x axis. The blade shapes are therefore
             // written as if horizontal, pointing along +x.
-            g.TranslateTransform(RestDx +
+            g.TranslateTransform(-21f +
                 breathe, -98);
             // RotateTransform takes degrees. At rest the angle is -30; rear = 1 swings it to -100;
             // lunge = 1 with rear = 0 carries it to 120, a 220 degree arc between the two
@@ -298,7 +298,7 @@ namespace ClickerSouls {
             float heft = rear * 8;                       // how far the hindquarters ride
             // haunch is the single offset shared by the shoulders, near foreleg, neck and head, so
             // the front of the body moves as one piece.
-            float haunch = lunge * RestAng;                 // how far the body drives forward
+            float haunch = lunge * 10f;                 // how far the body drives forward
 
             // The hind legs, far one first so the nearer stands in front of it.
 
@@ -315,13 +315,13 @@ namespace ClickerSouls {
                 lift = m == 0 ? 8 : 0;
                 // Haunch, thigh, hock and foot.
 
-                Ell(g, Tone(dimmer, 0), RestAng + lift, -60 + heft, 22, 20);
+                Ell(g, Tone(dimmer, 0), 10f + lift, -60 + heft, 22, 20);
                 Ell(g, Tone(dimmer, 1), 14 + lift,
                     -58 + heft, 11, 9);
                 // Only the haunch end of the thigh follows heft. The hock at y -26 and the foot
                 // stay fixed, so rearing stretches the thigh rather than lifting the feet.
                 Limb(g,
-                    dimmer, 20 + lift, HandY
+                    dimmer, 20 + lift, -50f
                     + heft, 28 + lift,
                         -26, 9);
 
@@ -338,7 +338,7 @@ namespace ClickerSouls {
                 // Three claws, stepped 5 apart along the foot.
                 for (n = 0; n < 3; n++) {
                     Tri(g, Tone(p.Bone, 0), 13 + lift + n * 5, -1,
-                        ThighLen + lift + n * 5, -1, 12 + lift + n * 5, 3);
+                        15f + lift + n * 5, -1, 12 + lift + n * 5, 3);
                 }
             }
 
@@ -350,7 +350,7 @@ namespace ClickerSouls {
                         0.3f),
                     new PointF(-22, -74 -
                         haunch * 0.3f),
-                    new PointF(-20, HandY), new PointF(4, -44)
+                    new PointF(-20, -50f), new PointF(4, -44)
                 };
             // The same two-layer rim as the knight's chest: the darker full polygon first, then
             // the shrunk copy in the base fur colour.
@@ -368,19 +368,19 @@ namespace ClickerSouls {
             int o;
             float topx;
 
-            // Ribs start at x 4 and step 5.4 up to 25.6. Each slants 2 in x between NeckY and
-            // HandY, and both ends take heft so the ribs move with the rump.
+            // Ribs start at x 4 and step 5.4 up to 25.6. Each slants 2 in x between -66 and
+            // -50, and both ends take heft so the ribs move with the rump.
             for (o = 0; o < 5; o++) {
                 topx = 4 + o * 5.4f;
-                Seg(g, Tone(fur, -3), topx, NeckY + heft, topx - 2,
-                    HandY + heft,
+                Seg(g, Tone(fur, -3), topx, -66f + heft, topx - 2,
+                    -50f + heft,
                     2.4f);
                 // The thin light stroke runs 0.8 left of each rib.
                 Seg(g, Tone(fur, 2),
                     topx - 0.8f,
-                    NeckY + heft,
+                    -66f + heft,
                         topx - 2.8f,
-                            HandY + heft,
+                            -50f + heft,
                     0.5f);
             }
 
@@ -442,16 +442,16 @@ namespace ClickerSouls {
             }
 
             // The neck and head, thrust forward on the lunge.
-            float hindX = -30 - haunch * 1.2f;
-            // hindX and hindY anchor the head: every skull, jaw, tooth, horn and eye coordinate
+            float headX = -30 - haunch * 1.2f;
+            // headX and headY anchor the head: every skull, jaw, tooth, horn and eye coordinate
             // below is an offset from them. With haunch = 10 the anchor moves from (-30, -84) to
             // (-42, -89).
-            float hindY = -84 - haunch * 0.5f;
+            float headY = -84 - haunch * 0.5f;
             // The neck runs from the shoulder, which takes the same 0.3 × haunch lift as the
             // body's front corners, to just behind the head anchor.
             Limb(g,
                 p.Dark, -16, -78 - haunch *
-                    0.3f, hindX + 8, hindY +
+                    0.3f, headX + 8, headY +
                         4, 11);
             int r0;
             // Four mane spikes, each 2 further right and 1 higher than the last.
@@ -464,41 +464,41 @@ namespace ClickerSouls {
             }
             // The skull, the jaw and the mouth with its teeth.
 
-            Ell(g, Tone(p.Bone, -3), hindX - 12,
-                hindY - RestAng, 26, 17);
-            Ell(g, p.Bone,            hindX - 11, hindY - 9, 24,
-                ThighLen);
-            Ell(g, Tone(p.Bone,           2), hindX - 6,   hindY - 8, 11, 6);
+            Ell(g, Tone(p.Bone, -3), headX - 12,
+                headY - 10f, 26, 17);
+            Ell(g, p.Bone,            headX - 11, headY - 9, 24,
+                15f);
+            Ell(g, Tone(p.Bone,           2), headX - 6,   headY - 8, 11, 6);
             Poly(g, Tone(p.Bone,          -1), new[] {
-                new PointF(hindX - RestAng, hindY + 1),
-                new PointF(hindX -         26, hindY + 5), new PointF(hindX - 26,
-                        hindY + 11),
-                    new PointF(hindX - 8, hindY +
-                        RestAng)
+                new PointF(headX - 10f, headY + 1),
+                new PointF(headX -         26, headY + 5), new PointF(headX - 26,
+                        headY + 11),
+                    new PointF(headX - 8, headY +
+                        10f)
             });
-            R(g, Tone(p.Bone, 2), hindX - 24, hindY + 5,
-                ThighLen, 0.5f);
+            R(g, Tone(p.Bone, 2), headX - 24, headY + 5,
+                15f, 0.5f);
             R(g,
                 Color.FromArgb(230, 10, 8, 10),
-                    hindX - 25, hindY + 8.6f,
+                    headX - 25, headY + 8.6f,
                         17, 3);
             int s;
             // Two rows of seven teeth at 2.6 spacing, both starting at the mouth line. One row's
-            // tips reach hindY + 14, the other's reach hindY + 4.
+            // tips reach headY + 14, the other's reach headY + 4.
             for (s = 0; s < 7; s++) {
-                Tri(g, Tone(p.Bone, 1), hindX - 25 + s * 2.6f, hindY + 9,
-                    hindX - 23.4f + s * 2.6f,
-                    hindY + 9,
-                    hindX - 24 +
+                Tri(g, Tone(p.Bone, 1), headX - 25 + s * 2.6f, headY + 9,
+                    headX - 23.4f + s * 2.6f,
+                    headY + 9,
+                    headX - 24 +
                     s * 2.6f,
-                    hindY + 14);
+                    headY + 14);
                 Tri(g,
-                    Tone(p.Bone, -1), hindX -
+                    Tone(p.Bone, -1), headX -
                         25 + s * 2.6f,
-                            hindY + 8,
-                        hindX - 23.4f + s * 2.6f,
-                        hindY + 8,
-                        hindX - 24 + s * 2.6f, hindY + 4);
+                            headY + 8,
+                        headX - 23.4f + s * 2.6f,
+                        headY + 8,
+                        headX - 24 + s * 2.6f, headY + 4);
             }
 
             // Two horns sweeping up and back; the elite's curl forward again at the tips.
@@ -507,37 +507,37 @@ namespace ClickerSouls {
             // u == 1 is the second horn, set 8 back at the base and 12 at the tip. Each horn is
             // three strokes narrowing from 5 to 1.2 wide, getting lighter toward the top.
             for (u = 0; u < 2; u++) {
-                Seg(g, Tone(p.Bone, -2), hindX + 4 - u * 8,
-                    hindY - 8,
-                    hindX + 16 - u * 12,
-                        hindY - 24,
+                Seg(g, Tone(p.Bone, -2), headX + 4 - u * 8,
+                    headY - 8,
+                    headX + 16 - u * 12,
+                        headY - 24,
                         5);
-                Seg(g, Tone(p.Bone, 0), hindX + 4 - u * 8, hindY - 9, hindX +
-                    ThighLen - u * 12, hindY - 23, 3.4f);
-                Seg(g, Tone(p.Bone, 2), hindX + 4 - u *
-                    8, hindY - RestAng, hindX +
+                Seg(g, Tone(p.Bone, 0), headX + 4 - u * 8, headY - 9, headX +
+                    15f - u * 12, headY - 23, 3.4f);
+                Seg(g, Tone(p.Bone, 2), headX + 4 - u *
+                    8, headY - 10f, headX +
                         13 - u * 12,
-                        hindY - 21, 1.2f);
+                        headY - 21, 1.2f);
                 // The elite extension starts at the thick stroke's end and runs 8 back in x and 12
                 // further in -y.
                 if (elite) {
-                    Seg(g, Tone(p.Bone, 0), hindX + 16 - u * 12,
-                        hindY - 24, hindX + 8 - u * 12, hindY - 36, 3);
+                    Seg(g, Tone(p.Bone, 0), headX + 16 - u * 12,
+                        headY - 24, headX + 8 - u * 12, headY - 36, 3);
                 }
             }
 
             // The eye: a dark socket with the lit eye and a glint in it.
 
-            Glow(g, p.Eye, hindX - 6, hindY - 1,
-                12, RestAng, 150);
+            Glow(g, p.Eye, headX - 6, headY - 1,
+                12, 10f, 150);
             // The socket is drawn after the glow and the eye after the socket, so the socket
             // covers the glow's centre and the eye sits on top of both.
             R(g, Color.FromArgb(230,
-                    10, 8, 10), hindX - 9,
-                hindY - 4, 9, 6);
-            R(g, p.Eye, hindX - 7, hindY - 2, 4.4f, 3.4f);
-            R(g, Color.FromArgb(230, 255, Horizon,
-                    240), hindX - 6, hindY - 1.4f, 1.4f, 1.4f);
+                    10, 8, 10), headX - 9,
+                headY - 4, 9, 6);
+            R(g, p.Eye, headX - 7, headY - 2, 4.4f, 3.4f);
+            R(g, Color.FromArgb(230, 255, 250,
+                    240), headX - 6, headY - 1.4f, 1.4f, 1.4f);
 
             // The tail, swaying out behind the rump, with spines at its tip.
             float tx = 28, ty = -60 + heft;
@@ -619,7 +619,7 @@ namespace ClickerSouls {
 
             // The robe.
             PointF[] robe = new[]{
-                new PointF(RestDx, HandY),      new PointF(21, HandY),
+                new PointF(-21f, -50f),      new PointF(21, -50f),
                 new PointF(17, -96),        new PointF(-17, -96)
             };
             Poly(g, Tone(p.Robe, -3), robe);
@@ -640,15 +640,15 @@ namespace ClickerSouls {
             Poly(g,
                 Tone(p.Robe, -4), new[] {
                     new PointF(6,
-                        HandY), new PointF(21,
-                        HandY), new PointF(17, -96),
+                        -50f), new PointF(21,
+                        -50f), new PointF(17, -96),
                     new PointF(8, -96)
                 });
 
             // The hood and shoulders.
 
             PointF[] upper = new[] {
-                new PointF(RestDx, -92), new PointF(-15, -124),
+                new PointF(-21f, -92), new PointF(-15, -124),
                 new PointF(4, -130), new PointF(21, -117),
                 new PointF(21, -92)
             };
@@ -667,7 +667,7 @@ namespace ClickerSouls {
 
             // The eyes glowing in the dark of the hood, each with a white glint.
             Glow(g, p.Eye, -3, -109, 22,
-                ThighLen, 130);
+                15f, 130);
             R(g, p.Eye, -10, -111, 6, 4.4f);
             R(g, p.Eye, 2, -112, 6, 4.4f);
             // Each glint sits 1.4 inside its eye bar's left end: the left bar starts at -10, the
@@ -680,7 +680,7 @@ namespace ClickerSouls {
                 Color.FromArgb(235, 255, 255,
                     255), 3.4f, -111, 2,
                         2);
-            Trim(g, Tone(p.Robe, 2), RestDx, -93, 42, 2);
+            Trim(g, Tone(p.Robe, 2), -21f, -93, 42, 2);
 
             // The elite wears two blades rising over the shoulders.
             if (elite) {
@@ -691,7 +691,7 @@ namespace ClickerSouls {
                     Tri(g, Tone(p.Robe, 3), w * 18, -116,
                             w * 10, -120,
                             w * 24, -142);
-                    Tri(g, Tone(p.Robe, 1), w * GlowLevels, -114,
+                    Tri(g, Tone(p.Robe, 1), w * 16, -114,
                             w * 11, -117,
                             w *
                             20, -134);
@@ -820,7 +820,7 @@ namespace ClickerSouls {
             // The first two strokes share the point (-6, -86), forming one bent crack; the third
             // is separate, on the other side.
             Seg(g, Color.FromArgb(230, lamp), -16, -106, -6, -86, 2.4f);
-            Seg(g, Color.FromArgb(230, lamp), -6, -86, -18, NeckY, 2.4f);
+            Seg(g, Color.FromArgb(230, lamp), -6, -86, -18, -66f, 2.4f);
             Seg(g, Color.FromArgb(180, lamp), 12, -100, 22, -78, 2);
 
             // Each white line runs just inside its crack, about 1 to 2 units short at each end.
@@ -865,10 +865,10 @@ namespace ClickerSouls {
             }
 
             // Far arm - hanging at the side.
-            Masonry(g, Tone(dull, -2), 32, -110, 14, 36, RestAng);
+            Masonry(g, Tone(dull, -2), 32, -110, 14, 36, 10f);
             // The far arm is two fixed blocks on the +x side and does not respond to rear, lunge
             // or breathe.
-            Masonry(g, Tone(dull, -2), 34, -78, 18, 22, RestAng);
+            Masonry(g, Tone(dull, -2), 34, -78, 18, 22, 10f);
 
             // The near arm. The fist lifts as the golem rears back and is driven down and
             // forward on the lunge.
