@@ -36,8 +36,8 @@ namespace ClickerSouls
                 // toward the far end.
                 float f = (float)i / (segs - 1);
                 float x = 32 - i * 5.4f + (float)Math.Sin(t * 1.4f + i * 0.5f) * 2;
-                float y = -8 - (float)Math.Sin(f * 2.4f) * RestAng;
-                float ry = RestAng + f * 5;
+                float y = -8 - (float)Math.Sin(f * 2.4f) * 10f;
+                float ry = 10f + f * 5;
                 Ell(g, Tone(p.Dark, -3), x - ry, y - ry * 0.72f, ry * 2, ry * 1.44f);
                 Ell(g, i % 2 == 0 ? p.Body : Tone(p.Body, -2), x - ry + 1, y - ry * 0.7f, ry * 2 - 3, ry * 1.15f);
                 R(g, Tone(p.Body, 2), x - ry + 3, y - ry * 0.62f, ry, 1.4f);
@@ -153,7 +153,7 @@ namespace ClickerSouls
                 R(g, Tone(b, 1), bx - 4, -7, 24, 0.5f);
             }
 
-            PointF[] tunic = { new PointF(RestDx, -52), new PointF(21, -52), new PointF(25 + bob, -102), new PointF(-23 + bob, -102) };
+            PointF[] tunic = { new PointF(-21f, -52), new PointF(21, -52), new PointF(25 + bob, -102), new PointF(-23 + bob, -102) };
             Poly(g, Tone(flesh, -3), tunic);
             Poly(g, flesh, Shrink(tunic, 0.5f));
 
@@ -161,7 +161,7 @@ namespace ClickerSouls
             Ell(g, Tone(flesh, 1), -14, -96, 16, 13);
             Ell(g, Tone(flesh, 0), 2, -96, 16, 13);
             R(g, Tone(flesh, 2), -20, -102, 42, 1.6f);
-            R(g, Tone(flesh, -4), ThighLen, -102, 9, 50);
+            R(g, Tone(flesh, -4), 15f, -102, 9, 50);
             // Three slanted stitch lines, each crossed by six short ticks that step down 0.6 units
             // per tick.
             for (int i = 0; i < 3; i++)
@@ -171,9 +171,9 @@ namespace ClickerSouls
                 for (int j = 0; j < 6; j++) R(g, Tone(flesh, -4), -13 + j * 5, y - 2 + j * 0.6f, 0.5f, 6);
             }
 
-            PointF[] spine = { new PointF(-20, -78), new PointF(20, -78), new PointF(18, -30), new PointF(0, -36), new PointF(-18, -28) };
-            Poly(g, Tone(p.Wood, -3), spine);
-            Poly(g, Tone(p.Wood, -1), Shrink(spine, 0.5f));
+            PointF[] apron = { new PointF(-20, -78), new PointF(20, -78), new PointF(18, -30), new PointF(0, -36), new PointF(-18, -28) };
+            Poly(g, Tone(p.Wood, -3), apron);
+            Poly(g, Tone(p.Wood, -1), Shrink(apron, 0.5f));
             for (int i = 0; i < 4; i++) R(g, Tone(p.Wood, i % 2 == 0 ? 0 : -3), -16 + i * 9, -76, 2.4f, 44);
 
             R(g, Color.FromArgb(170, 112, 16, 24), -13, -64, 10, 16);
@@ -232,9 +232,9 @@ namespace ClickerSouls
 
             // The blade is defined in arm-local coordinates and drawn in layers: a dark base, a
             // shrunken fill, a bright edge facet, a shaded inner facet, and a back spike.
-            PointF[] met = { new PointF(-7, 22), new PointF(-33, 31), new PointF(-38, 48), new PointF(-15, 55), new PointF(-1, 46) };
-            Poly(g, Tone(p.Metal, -4), met);
-            Poly(g, p.Metal, Shrink(met, 0.5f));
+            PointF[] blade = { new PointF(-7, 22), new PointF(-33, 31), new PointF(-38, 48), new PointF(-15, 55), new PointF(-1, 46) };
+            Poly(g, Tone(p.Metal, -4), blade);
+            Poly(g, p.Metal, Shrink(blade, 0.5f));
             Poly(g, Tone(p.Metal, 2), new PointF(-33, 31), new PointF(-38, 48), new PointF(-33, 48), new PointF(-29, 33));
             Poly(g, Tone(p.Metal, -3), new PointF(-7, 22), new PointF(-1, 46), new PointF(-9, 46), new PointF(-11, 26));
             Tri(g, p.Metal, 1, 22, 1, 36, 13, 27);
@@ -303,7 +303,7 @@ namespace ClickerSouls
             R(g, Tone(sk, -3), 2, cy - 6, 10, 12);
 
             Ell(g, Tone(sk, -3), -23, cy - 17, 34, 32);
-            Ell(g, sk, RestDx, cy - ThighLen, 30, 28);
+            Ell(g, sk, -21f, cy - 15f, 30, 28);
             Ell(g, Tone(sk, 2), -15, cy - 12, 15, 9);
             for (int i = 0; i < 3; i++) Seg(g, Tone(sk, -3), -18 + i * 7, cy - 14, -20 + i * 7, cy + 12, 1.2f);
 
@@ -413,21 +413,21 @@ namespace ClickerSouls
             for (int r = 0; r < 8; r++)
             {
                 float x = 22 - r * 6, y = -80 - rAng * 0.8f - r;
-                Tri(g, Tone(p.Bone, -2), x + 3, y, x - 3, y, x, y - ThighLen + r);
+                Tri(g, Tone(p.Bone, -2), x + 3, y, x - 3, y, x, y - 15f + r);
                 Tri(g, Tone(p.Bone, 2), x + 1.4f, y, x - 1.4f, y, x - 0.4f, y - 12 + r);
             }
 
             // Wing tip offset in the range ±20 units; the outermost tip gets only 0.6 of it, so
             // the wing flaps around its root at (2, -86).
-            float flX = -20 * sway;
-            PointF[] wing = { new PointF(2, -86 - rAng), new PointF(-18, -132 - rAng + flX), new PointF(14, -126 - rAng + flX),
-                              new PointF(42, -102 - rAng + flX * 0.6f), new PointF(26, -76 - rAng), new PointF(6, -72 - rAng) };
+            float flap = -20 * sway;
+            PointF[] wing = { new PointF(2, -86 - rAng), new PointF(-18, -132 - rAng + flap), new PointF(14, -126 - rAng + flap),
+                              new PointF(42, -102 - rAng + flap * 0.6f), new PointF(26, -76 - rAng), new PointF(6, -72 - rAng) };
             Poly(g, Tone(mane, -2), wing);
             Poly(g, mane, Shrink(wing, 0.5f));
-            Poly(g, Tone(mane, 1), new PointF(2, -86 - rAng), new PointF(-18, -132 - rAng + flX), new PointF(-8, -129 - rAng + flX));
+            Poly(g, Tone(mane, 1), new PointF(2, -86 - rAng), new PointF(-18, -132 - rAng + flap), new PointF(-8, -129 - rAng + flap));
             // The wing struts reuse the wing's outer vertices, so the struts and the membrane stay
             // aligned while the wing flaps.
-            PointF[] ribs = { new PointF(-18, -132 - rAng + flX), new PointF(14, -126 - rAng + flX), new PointF(42, -102 - rAng + flX * 0.6f), new PointF(26, -76 - rAng) };
+            PointF[] ribs = { new PointF(-18, -132 - rAng + flap), new PointF(14, -126 - rAng + flap), new PointF(42, -102 - rAng + flap * 0.6f), new PointF(26, -76 - rAng) };
             for (int i = 0; i < 4; i++)
             {
                 Seg(g, Tone(body, -3), 2, -86 - rAng, ribs[i].X, ribs[i].Y, 3.4f);
