@@ -120,9 +120,9 @@ namespace ClickerSouls
             float hx = sway, hy = -116;
             // The head anchor follows sway horizontally at height -116. These five points form a
             // lopsided pentagon whose peak is just right of centre.
-            PointF[] hj = { new PointF(hx - 20f, hy + 9f), new PointF(hx - 15f, hy - 15f), new PointF(hx + 2f, hy - 22f), new PointF(hx + 20f, hy - 11f), new PointF(hx + 20f, hy + 9f) };
-            Poly(g, Tone(wood, -1), hj);
-            Poly(g, Tone(wood, 1), Shift(Shrink(hj, 2f), -1f, -1f));
+            PointF[] head = { new PointF(hx - 20f, hy + 9f), new PointF(hx - 15f, hy - 15f), new PointF(hx + 2f, hy - 22f), new PointF(hx + 20f, hy - 11f), new PointF(hx + 20f, hy + 9f) };
+            Poly(g, Tone(wood, -1), head);
+            Poly(g, Tone(wood, 1), Shift(Shrink(head, 2f), -1f, -1f));
             // The near-black, almost opaque quad is the maw. It is drawn before the eye glow so
             // the glow lights it.
             Poly(g, Color.FromArgb(248, 10, 8, 8), new PointF[] { new PointF(hx - 13f, hy + 5f), new PointF(hx - 10f, hy - 11f), new PointF(hx + 9f, hy - 13f), new PointF(hx + 13f, hy + 3f) });
@@ -131,7 +131,7 @@ namespace ClickerSouls
             Glow(g, p.Eye, hx, hy - 4f, 26f, 18f, 120);
             Tri(g, p.Eye, hx - 10f, hy - 7f, hx - 2f, hy - 7f, hx - 6f, hy - 1f);
             Tri(g, p.Eye, hx + 2f, hy - 8f, hx + 10f, hy - 8f, hx + 7f, hy - 2f);
-            R(g, Color.FromArgb(230, 255, Horizon, 230), hx - 7f, hy - 6f, 1.6f, 1.6f);
+            R(g, Color.FromArgb(230, 255, 250, 230), hx - 7f, hy - 6f, 1.6f, 1.6f);
             // Seven teeth sit 3.6 units apart from hx-11. Each is a small triangle pointing upward
             // from the maw's lower edge.
             for (int i = 0; i < 7; i++)
@@ -409,17 +409,17 @@ namespace ClickerSouls
         // gently breathing, with small embers and a dotted ring of light.
         private static void AuraGround(Graphics g, Ess p, Essence e, float x, float y, float hw, float t, float amp)
         {
-            // The pool is hw+34 wide by 11 tall in half-axes. The factor cx shrinks it by up to
-            // 20% as it breathes.
+            // The pool is hw+34 wide by 11 tall in half-axes. The factor breath shrinks it by up
+            // to 20% as it breathes.
             float rx = hw + 34f, ry = 11;
-            float cx = 0.9f + 0.1f * (float)Math.Sin(t * 1.7f);                 // gentle 'breathing'
+            float breath = 0.9f + 0.1f * (float)Math.Sin(t * 1.7f);                 // gentle 'breathing'
             for (int i = 5; i >= 1; i--)                                        // 5 soft layers
             {
                 // The layers go from the outermost (k=1) inward. Alpha grows inward from 0.054*amp
                 // at k=1 to 0.126*amp at k=0.2, and the overlap brightens the centre.
                 float k = (i / 5f);
                 Ell(g, Af((0.12 * amp) * (1.2 - k * 0.75), p.Glow),
-                    x - rx * k * cx, y - ry * k * cx * 0.9f, rx * 2 * k * cx, ry * 2 * k * cx);
+                    x - rx * k * breath, y - ry * k * breath * 0.9f, rx * 2 * k * breath, ry * 2 * k * breath);
             }
             // Two fixed inner ellipses add a half-size glow disc and a quarter-size core spot on
             // top of the layers.
