@@ -45,9 +45,9 @@ namespace ClickerSouls
                 float ph = b * 2.3f;
                 // ri is each bubble's rise fraction, cycling 0..1; the b * 0.37 offset staggers
                 // bubbles so they don't rise in lockstep.
-                float ri = (t * BossImpact + b * 0.37f) % 1f;
+                float ri = (t * 0.55f + b * 0.37f) % 1f;
                 float bx = x + (float)Math.Sin(ph + t * 0.5f) * (hw + 18);
-                float by = y - 4 - ri * (hh + RestAng + 6);
+                float by = y - 4 - ri * (hh + 10f + 6);
                 // Bubbles swell as they rise (up to +2.5 px at the top), and amp's effect on size
                 // is capped at 1.3.
                 float r = (2f + (float)Math.Sin(ph) * 1.4f + ri * 2.5f) * Math.Min(1.3f, amp);
@@ -66,7 +66,7 @@ namespace ClickerSouls
             {
                 for (int k = 0; k < 5; k++)
                     Ell(g, Al((int)(34f * amp), p.Glow),
-                        x - hw - RestAng + k * 5, y - 4 + (k % 2), hw + 12 - k * 3, 5);
+                        x - hw - 10f + k * 5, y - 4 + (k % 2), hw + 12 - k * 3, 5);
             }
         }
 
@@ -143,7 +143,7 @@ namespace ClickerSouls
                 float bob = (float)Math.Sin(t * 1.6f + b) * 4;
                 float rx = hw + 24;
                 float sx = x + (float)Math.Cos(ang) * rx;
-                float sy = y - hh * BossImpact - 8 + bob;
+                float sy = y - hh * 0.55f - 8 + bob;
                 float z = (3.4f + (float)Math.Sin(b * 1.7f) * 1.2f) * Math.Min(1.3f, amp);
                 int a = (int)(225f * amp);
                 // Each shard is three nested diamonds: a faint wide halo at a quarter alpha, a
@@ -167,7 +167,7 @@ namespace ClickerSouls
                 // y factors span 0..1 (from the feet upward).
                 float ax1 = Hash(seed) * 2 - 1, ay1 = Hash(seed + 7);
                 float ax2 = Hash(seed + 13) * 2 - 1, ay2 = Hash(seed + 19);
-                float x1 = x + ax1 * (hw + 20), y1 = y - 6 - ay1 * (hh + RestAng);
+                float x1 = x + ax1 * (hw + 20), y1 = y - 6 - ay1 * (hh + 10f);
                 float x2 = x + ax2 * (hw + 26), y2 = y - 6 - ay2 * (hh + 16);
                 int a = (int)(210f * amp);
                 // All three passes share the same seed and endpoints, so Bolt produces the
@@ -182,7 +182,7 @@ namespace ClickerSouls
                 // haze around the whole figure.
                 for (int k = 3; k >= 0; k--)
                     Ell(g, Al((int)(16f * amp), p.Glow),
-                        x - hw - RestAng - k * 4, y - hh - 8 - k * 5, hw * 2 + 20 + k * 8, hh + 18 + k * 8);
+                        x - hw - 10f - k * 4, y - hh - 8 - k * 5, hw * 2 + 20 + k * 8, hh + 18 + k * 8);
             }
         }
 
@@ -192,7 +192,7 @@ namespace ClickerSouls
             if (back)
             {
                 // cy is the centre that every back-pass element of the void effect orbits.
-                float cy = y - hh * BossImpact;
+                float cy = y - hh * 0.55f;
                 // Nine nested ellipses are painted from largest (i = 8) to smallest, with alpha
                 // rising inward from 8*amp to 72*amp; the three innermost use a fixed near-black
                 // colour for a dark core.
@@ -201,7 +201,7 @@ namespace ClickerSouls
                     Color c = i < 3 ? Color.FromArgb(6, 3, 10) : p.Deep;
                     int a = (int)((8 + (8 - i) * 8) * amp);
                     Ell(g, Color.FromArgb(a, c.R, c.G, c.B),
-                        x - hw - RestAng - i * 4, cy - hh * 0.46f - i * 4, hw * 2 + 20 + i * 8, hh * 0.92f + i * 8);
+                        x - hw - 10f - i * 4, cy - hh * 0.46f - i * 4, hw * 2 + 20 + i * 8, hh * 0.92f + i * 8);
                 }
                 for (int k = 0; k < 4; k++)
                 {
@@ -240,7 +240,7 @@ namespace ClickerSouls
                 float ri = 1 - ph * 0.5f % 1f;
                 float ang = i * 2.4f + t * 0.3f;
                 float px = x + (float)Math.Cos(ang) * (hw + 44) * ri;
-                float py = y - hh * 0.5f + (float)Math.Sin(ang) * (hh * BossImpact + 18) * ri;
+                float py = y - hh * 0.5f + (float)Math.Sin(ang) * (hh * 0.55f + 18) * ri;
                 // Motes brighten as they near the centre, from 60% of full alpha at ri 1 to nearly
                 // full alpha near ri 0.
                 int a = (int)(220f * amp * (1 - ri * 0.4f));
@@ -261,7 +261,7 @@ namespace ClickerSouls
                     float u = b / 5f;
                     float spx = x - hw - 22 + u * (hw * 2 + 44);
                     float ph = t * 1.3f + b * 1.1f;
-                    float ht = (hh + 30) * (BossImpact + 0.45f * (float)Math.Sin(ph)) * amp;
+                    float ht = (hh + 30) * (0.55f + 0.45f * (float)Math.Sin(ph)) * amp;
                     // Each column is seven stacked slices that narrow by up to 2 px and fade
                     // toward the top; each slice is ht/7 + 1 tall so neighbours overlap without
                     // gaps.
@@ -597,7 +597,7 @@ namespace ClickerSouls
                 case Essence.Holy:
                     // Four vertical light columns of increasing height (46*sc to 64*sc) rise from
                     // 14 px below the centre; their alpha and the ring's vertical radius are both
-                    // scaled by BossImpact.
+                    // scaled by 0.55.
                     for (int i = 0; i < 4; i++)
                     {
                         float h = (46 + i * 6) * sc;
@@ -605,11 +605,11 @@ namespace ClickerSouls
                         for (int s = 0; s < 6; s++)
                         {
                             float si = s / 6f;
-                            R(g, Al((int)(a * BossImpact * (1 - si)), p.Core), px0 - 2 + si * 1.5f, y + 14 - si * h,
+                            R(g, Al((int)(a * 0.55f * (1 - si)), p.Core), px0 - 2 + si * 1.5f, y + 14 - si * h,
                               4 - si * 2, h / 6 + 1);
                         }
                     }
-                    Ring(g, x, y, (1 - k) * 26 * sc + 6, ((1 - k) * 26 * sc + 6) * BossImpact, Al(a, p.Core), 20);
+                    Ring(g, x, y, (1 - k) * 26 * sc + 6, ((1 - k) * 26 * sc + 6) * 0.55f, Al(a, p.Core), 20);
                     break;
                 case Essence.Toxic:
                     for (int i = 0; i < 10; i++)
