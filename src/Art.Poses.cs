@@ -52,7 +52,7 @@ namespace ClickerSouls {
         }
         public static float StyleWeight(Style s) {          // how hard the strike reads
             // The weights range from 0.6 for Bolt up to 2.0 for Smash, and Slash and any unlisted
-            // style read as 1.0. Flurry takes BossImpact instead of a literal.
+            // style read as 1.0.
             switch (s) {
                 case Style.Smash: return 2.0f;
                 case Style.Leap: return 1.8f;
@@ -62,7 +62,7 @@ namespace ClickerSouls {
                 case Style.Spin: return 1.25f;
                 case Style.Bash: return 1.2f;
                 case Style.Uppercut: return 1.1f;
-                case Style.Flurry: return BossImpact;
+                case Style.Flurry: return 0.55f;
                 case Style.Thrust: return 0.85f;
                 default: return 1.0f;                       // Slash
             }
@@ -142,7 +142,7 @@ namespace ClickerSouls {
             q.WepAng = RestAng;
             // The idle pose sets only the weapon offset and returns early, so no style math runs
             // when the figure is not attacking.
-            if (!attacking) { q.WepDx = RestDx; q.WepDy = 8f; return q; }
+            if (!attacking) { q.WepDx = RestDx; q.WepDy = RestDy; return q; }
             switch (s) {
                 case Style.Slash: {
                         if (p < 0.26f) {         // wind back high-left
@@ -574,7 +574,7 @@ namespace ClickerSouls {
                             // Shield reach and body offset use k*k, so the bash is fastest just
                             // before p = 0.46. The shield ends 30 units forward.
                             q.ShieldDx = Lerp(-7f, 30f, k * k);
-                            q.ShieldAng = Lerp(-14f, RestAng, k);
+                            q.ShieldAng = Lerp(-14f, 10f, k);
                             q.Dx = Lerp(-5f, 15f, k * k);
                             q.Lean = Lerp(0f, 7f, k);
                             // The weapon stays at the end of its wind-up values for the whole
@@ -587,7 +587,7 @@ namespace ClickerSouls {
                         } else {
                             float k = Ease((p - 0.46f) / 0.54f);
                             q.ShieldDx = Lerp(30f, 0f, k);
-                            q.ShieldAng = Lerp(RestAng, 0f, k);
+                            q.ShieldAng = Lerp(10f, 0f, k);
                             q.Dx = Lerp(15f, 0f, k); q.Lean = Lerp(7f, 0f, k);
                             q.WepDx = Lerp(-4f, 0f, k);
                             q.WepDy = Lerp(3f, 0f, k);
@@ -612,7 +612,7 @@ namespace ClickerSouls {
         public static void DrawNovaFx(Graphics g, Essence e, float x, float y, float charge, float burst, float t) {
             // Essences.Of turns the essence into the Glow and Core colours used for every shape
             // below.
-            Ess E = Essences.Of(e);
+            Ess p = Essences.Of(e);
             // Burst at or below 0 selects the charge drawing, and any positive burst selects the
             // release drawing. Charge values above 1 are clamped before easing.
             if (burst <= 0f) {
@@ -629,8 +629,8 @@ namespace ClickerSouls {
                     float gy = y - 2f + (float)Math.Sin(ang) * r * 0.34f;
                     // Each glyph is drawn twice, a larger faint glow under a smaller core. Both
                     // grow more opaque as q rises, and the core reaches full alpha at q = 1.
-                    Glyph(g, Af(0.45 * q + 0.30, E.Glow), gx, gy, 6f, i);
-                    Glyph(g, Af(0.85 * q + 0.15, E.Core), gx, gy, 4.4f, i);
+                    Glyph(g, Af(0.45 * q + 0.30, p.Glow), gx, gy, 6f, i);
+                    Glyph(g, Af(0.85 * q + 0.15, p.Core), gx, gy, 4.4f, i);
                 }
                 // two counter-rotating rings of points
                 for (int off = 0; off < 2; off++) {
@@ -643,31 +643,31 @@ namespace ClickerSouls {
                         float ddx = (float)Math.Cos(ang) * rm, ddy = (float)Math.Sin(ang) * rm * 0.34f;
                         // Each of the 30 points is a small core rectangle with a larger glow
                         // rectangle drawn slightly up and to the left of it.
-                        R(g, Af(0.35 + 0.6 * q, E.Core), x + ddx, y - 2f + ddy, 2.2f, 1.8f);
-                        R(g, Af(0.16 + 0.26 * q, E.Glow), x + ddx - 1.4f, y - 3.4f + ddy, 5f, 4.4f);
+                        R(g, Af(0.35 + 0.6 * q, p.Core), x + ddx, y - 2f + ddy, 2.2f, 1.8f);
+                        R(g, Af(0.16 + 0.26 * q, p.Glow), x + ddx - 1.4f, y - 3.4f + ddy, 5f, 4.4f);
                     }
                 }
                 // The glow above the caster grows in size and alpha with q, with alpha going from
                 // 50 up to 120.
-                Glow(g, E.Glow, x, y - 12f, 26f + q * 14f, 30f + q * 24f, (int)(50 + q * 70));
+                Glow(g, p.Glow, x, y - 12f, 26f + q * 14f, 30f + q * 24f, (int)(50 + q * 70));
                 // Four thin bars 1.7 apart form the wick. Their height is 24 + 34q and their
                 // bottom edge stays at y, so they grow upward. Bar 1 is blended 40% toward white.
                 for (int part = 0; part < 4; part++)        // the wick, rising
-                    R(g, Af(0.16 + q * 0.44, part == 1 ? Blend(E.Core, Color.White, 0.4) : E.Core),
+                    R(g, Af(0.16 + q * 0.44, part == 1 ? Blend(p.Core, Color.White, 0.4) : p.Core),
                         x - 3f + part * 1.7f, y - 24f - q * 34f, 1.5f, 24f + q * 34f);
             } else {
                 float k = 1f - Ease(Math.Min(1f, burst));   // 1 at the instant of release
                 // The ring radius is 26 + 60 * burst. For example, burst = 0.5 gives a radius of
                 // 56.
-                float R0 = 26f + burst * 60f;
+                float radius = 26f + burst * 60f;
                 // The 26 ring points are each drawn as a core dot, plus a fainter glow dot at 0.86
                 // of the radius with a slightly flatter vertical squash.
                 for (int i = 0; i < 26; i++) {              // the ring, bursting outward
                     float ang = i * 6.283f / 26f;
-                    R(g, Af(0.75 * k, E.Core),
-                        x + (float)Math.Cos(ang) * R0, y - 2f + (float)Math.Sin(ang) * R0 * 0.3f, 1.8f, 1.5f);
-                    R(g, Af(0.30 * k, E.Glow),      // echo, a beat behind
-                        x + (float)Math.Cos(ang) * R0 * 0.86f, y - 2f + (float)Math.Sin(ang) * R0 * 0.26f, 2.6f, 2.2f);
+                    R(g, Af(0.75 * k, p.Core),
+                        x + (float)Math.Cos(ang) * radius, y - 2f + (float)Math.Sin(ang) * radius * 0.3f, 1.8f, 1.5f);
+                    R(g, Af(0.30 * k, p.Glow),      // echo, a beat behind
+                        x + (float)Math.Cos(ang) * radius * 0.86f, y - 2f + (float)Math.Sin(ang) * radius * 0.26f, 2.6f, 2.2f);
                 }
                 for (int l = 0; l < 7; l++) {               // columns: hot core, tapered
                     float fx = x - 36f + l * 12f;           // ends, topped with a pip
@@ -684,17 +684,17 @@ namespace ClickerSouls {
                     // Each column is three nested rectangles sharing one bottom edge: a glow of
                     // width 2fw and full height, a core of 0.8fw and 0.94 height, and a near-white
                     // strip of 0.4fw and 0.66 height.
-                    R(g, Af(0.30 * k, E.Glow), fx - fw, topY - fy, fw * 2f, fy);
-                    R(g, Af(0.80 * k, E.Core), fx - fw * 0.4f, topY - fy * 0.94f, fw * 0.8f, fy * 0.94f);
-                    R(g, Af(0.90 * k, Blend(E.Core, Color.White, 0.55)), fx - fw * 0.2f, topY - fy * 0.66f, fw * 0.4f, fy * 0.66f);
+                    R(g, Af(0.30 * k, p.Glow), fx - fw, topY - fy, fw * 2f, fy);
+                    R(g, Af(0.80 * k, p.Core), fx - fw * 0.4f, topY - fy * 0.94f, fw * 0.8f, fy * 0.94f);
+                    R(g, Af(0.90 * k, Blend(p.Core, Color.White, 0.55)), fx - fw * 0.2f, topY - fy * 0.66f, fw * 0.4f, fy * 0.66f);
                     // The pip above each column sways sideways by up to 3 with t, and each
                     // column's sway is offset by its index.
-                    R(g, Af(0.85 * k, E.Core), fx + (float)Math.Sin(t * 7f + l) * 3f, topY - fy - 5f - burst * 14f, 1.6f, 1.6f);
+                    R(g, Af(0.85 * k, p.Core), fx + (float)Math.Sin(t * 7f + l) * 3f, topY - fy - 5f - burst * 14f, 1.6f, 1.6f);
                 }
                 // The glow alpha is 140k, so the glow disappears when k reaches 0. Its size never
                 // drops below 18 by 14.
-                Glow(g, E.Glow, x, y - 26f, 60f * k + 18f, 50f * k + 14f, (int)(140 * k));
-                Ell(g, Af(0.6 * k * k, Blend(E.Core, Color.White, 0.6)), x - 14f * k, y - 34f - RestAng * k, 28f * k, 26f * k);  // flash bloom at the source
+                Glow(g, p.Glow, x, y - 26f, 60f * k + 18f, 50f * k + 14f, (int)(140 * k));
+                Ell(g, Af(0.6 * k * k, Blend(p.Core, Color.White, 0.6)), x - 14f * k, y - 34f - 10f * k, 28f * k, 26f * k);  // flash bloom at the source
             }
         }
 
@@ -706,7 +706,7 @@ namespace ClickerSouls {
         }
 
         // weapon colour tinted toward its rarity colour
-        static System.Drawing.Color Tint(Item it, System.Drawing.Color baseC) {
+        static Color Tint(Item it, Color baseC) {
             // A null item or a Common item keeps the base colour unchanged.
             if (it == null || it.Rarity == Rarity.Common) return baseC;
             // The blend toward the item's Col grows by 0.055 for each step of Rarity. A rarity
@@ -718,17 +718,17 @@ namespace ClickerSouls {
         /// </summary>
         static int TierOf(Item it) { return it == null ? 0 : it.Tier; }
         // highlight tinted with the kit's rim colour, if it has one
-        static System.Drawing.Color Lit(Kit k, System.Drawing.Color hi) {
+        static Color Lit(Kit k, Color hi) {
             // A rim with zero alpha counts as no rim, and the highlight comes back unchanged. Any
             // other rim is blended in at 30%.
             return k.Rim.A == 0 ? hi : Blend(hi, k.Rim, 0.30);
         }
         // plate colour by armour tier
-        static System.Drawing.Color Material(Kit k, int tier) {
+        static Color Material(Kit k, int tier) {
             // Tier 0 blends the plate 72% toward a fixed colour, and tier 1 passes the plate
             // through Shade at 0.72. Every other tier, including negative ones, uses the plate
             // colour as it is.
-            if (tier == 0) return Blend(k.Plate, System.Drawing.Color.FromArgb(126, 106, 82), 0.72);
+            if (tier == 0) return Blend(k.Plate, Color.FromArgb(126, 106, 82), 0.72);
             if (tier == 1) return Shade(k.Plate, 0.72);
             return k.Plate;
         }
