@@ -40,7 +40,7 @@ namespace ClickerSouls {
     p.Rect(x-13,210,2,12,h1);
    }
    // gibbet with hanging cage
-   int fx=Horizon+r.Next(120);
+   int fx=250+r.Next(120);
    // The 78-px post runs from y=176 down to the ground at 254, with a 26-px crossbeam at its top.
    p.Rect(fx,176,3,78,flame);p.Rect(fx,176,1,78,Shade(flame,1.4));p.Rect(fx,176,26,3,flame);
    // Chain links at y=179, 182, 185 and 188 lead down to the cage top at 190.
@@ -53,7 +53,7 @@ namespace ClickerSouls {
    p.Rect(fx+21,cage+6,9,12,Shade(a.Castle,1.4));p.Rect(fx+22,cage+8,3,3,Shade(a.Body,1.4));
    // Each strand starts at a random x, is 20 to 79 px long, is dotted every 3 px and sways at most
    // two pixels. The loop index t shifts the sine phase, so strands wave out of step.
-   for(int t=0;t<GlowLevels;t++){int cx=r.Next(1440);for(int g=20+r.Next(60),i=0;i<g;i+=3){int sw=(int)(Math.Sin(i*0.08+t)*2);p.Rect(cx+sw,150+i,2,2,flame);}}
+   for(int t=0;t<16;t++){int cx=r.Next(TileW);for(int g=20+r.Next(60),i=0;i<g;i+=3){int sw=(int)(Math.Sin(i*0.08+t)*2);p.Rect(cx+sw,150+i,2,2,flame);}}
   }
   /// <summary>
   /// Buildings sit at fixed x positions, and only graves and trees read the seed, each with its own
@@ -69,18 +69,18 @@ namespace ClickerSouls {
    // This Random only jitters the banners.
    var r=new Random(seed*53+17);Color s=Shade(a.Castle,1.5),h1=Shade(s,1.6),emb=Shade(s,0.55);
    // The wall band fills y=196 to 254.
-   p.Rect(0,196,1440,58,s);p.Rect(0,196,1440,2,h1);
+   p.Rect(0,196,TileW,58,s);p.Rect(0,196,TileW,2,h1);
    // Merlons are 8 px wide every 12 px, with a 4-px shadowed gap between them.
-   for(int x=0;x<1440;x+=12){p.Rect(x,188,8,9,s);p.Rect(x,188,8,1,h1);p.Rect(x+8,190,4,7,emb);}
+   for(int x=0;x<TileW;x+=12){p.Rect(x,188,8,9,s);p.Rect(x,188,8,1,h1);p.Rect(x+8,190,4,7,emb);}
    // Mortar courses run every 9 rows from 206. Vertical joints every 22 px shift by 11 on
-   // alternate courses through bCol/9%2, so bCol=206 gives offset 0 and 215 gives offset 11.
-   for(int bCol=206;bCol<254;bCol+=9){p.Rect(0,bCol,1440,1,emb);for(int x=(bCol/9%2)*11;x<1440;x+=22)p.Rect(x,bCol,1,9,Shade(s,0.78));}
+   // alternate courses through y/9%2, so y=206 gives offset 0 and 215 gives offset 11.
+   for(int y=206;y<254;y+=9){p.Rect(0,y,TileW,1,emb);for(int x=(y/9%2)*11;x<TileW;x+=22)p.Rect(x,y,1,9,Shade(s,0.78));}
    // rear towers
-   Color gear=Shade(a.Castle,0.9);
+   Color rear=Shade(a.Castle,0.9);
    // Seven rear towers 208 px apart, alternating 110 and 140 px tall. They end at y=196, so they
    // rise behind the wall top without covering it. Each gets crenels, a spire and four windows in
    // two rows.
-   for(int k=0;k<7;k++){int x=90+k*208;int h=110+(k%2)*30;p.Rect(x,196-h,62,h,gear);p.Rect(x,196-h,2,h,Shade(gear,2.2));for(int i=0;i<62;i+=11)p.Rect(x+i,188-h,7,9,gear);Spire(p,x+20,188-h,22,30,Shade(gear,0.7));for(int i=0;i<4;i++)Window(p,x+12+(i%2)*30,210-h+(i/2)*34,a.Light);}
+   for(int k=0;k<7;k++){int x=90+k*208;int h=110+(k%2)*30;p.Rect(x,196-h,62,h,rear);p.Rect(x,196-h,2,h,Shade(rear,2.2));for(int i=0;i<62;i+=11)p.Rect(x+i,188-h,7,9,rear);Spire(p,x+20,188-h,22,30,Shade(rear,0.7));for(int i=0;i<4;i++)Window(p,x+12+(i%2)*30,210-h+(i/2)*34,a.Light);}
    // Nine front towers 162 px apart, with heights cycling 106, 128, 150 by k%3. They stand on the
    // ground, so they overlap the wall band.
    for(int k=0;k<9;k++){int x=40+k*162;int h=106+(k%3)*22;p.Rect(x,254-h,34,h,s);p.Rect(x,254-h,3,h,h1);p.Rect(x+31,254-h,3,h,emb);for(int i=0;i<34;i+=10){p.Rect(x+i,246-h,7,9,s);p.Rect(x+i,246-h,7,1,h1);}
@@ -92,12 +92,12 @@ namespace ClickerSouls {
    int gx=292;p.Rect(gx-4,206,44,48,Shade(s,0.7));
    // The gate opening is 36 px wide. Its top follows a half sine, 216 at the edges and about 200
    // mid-span, and is filled down to the ground with Set.
-   for(int i=0;i<36;i++){double t=i/35.0;int cap=(int)(216-Math.Sin(t*Math.PI)*16);for(int y=cap;y<254;y++)p.Set(gx+i,y,Color.FromArgb(GlowLevels,12,14));}
+   for(int i=0;i<36;i++){double t=i/35.0;int cap=(int)(216-Math.Sin(t*Math.PI)*16);for(int y=cap;y<254;y++)p.Set(gx+i,y,Color.FromArgb(16,12,14));}
    // Portcullis bars every 5 px are drawn after the opening so they lie on top of it.
    for(int i=0;i<36;i+=5)p.Rect(gx+i,202,2,52,Shade(s,1.2));
    for(int y=206;y<254;y+=8)p.Rect(gx,y,36,1,Shade(s,1.2));
    // hanging banners
-   for(int i=0;i<15;i++){int X=96+i*92+r.Next(10);for(int j=0;j<30;j++){int w=11-(j>24?j-24:0);Color g=j%8==3?Shade(a.Accent,0.65):a.Accent;p.Rect(X,202+j,w,1,Color.FromArgb(220,g));}p.Rect(X-1,200,13,2,Shade(s,1.3));}
+   for(int i=0;i<15;i++){int x=96+i*92+r.Next(10);for(int j=0;j<30;j++){int w=11-(j>24?j-24:0);Color g=j%8==3?Shade(a.Accent,0.65):a.Accent;p.Rect(x,202+j,w,1,Color.FromArgb(220,g));}p.Rect(x-1,200,13,2,Shade(s,1.3));}
   }
   /// <summary>
   /// Draws a row of arcade piers joined by arcs, then gabled tombs with glowing doors, then hanging
@@ -115,7 +115,7 @@ namespace ClickerSouls {
     // Door glow fades from alpha 70 by 5 per row, down to 15 on the twelfth row.
     for(int i=0;i<12;i++)p.Over(x+17,226+i,Color.FromArgb(70-i*5,a.Accent));}
    // hanging pale roots
-   for(int i=0;i<70;i++){int x=r.Next(1440);int h=12+r.Next(40);Color c=Shade(a.Hill,1.5);for(int y=0;y<h;y++)p.Rect(x+(int)(Math.Sin(y*0.22)*2),150+y,1,1,c);}
+   for(int i=0;i<70;i++){int x=r.Next(TileW);int h=12+r.Next(40);Color c=Shade(a.Hill,1.5);for(int y=0;y<h;y++)p.Rect(x+(int)(Math.Sin(y*0.22)*2),150+y,1,1,c);}
   }
   static void MidMarsh(Px p,Area a,int seed){
    var r=new Random(seed*89+11);Color tree=Shade(a.Hill,2.6),g2=Shade(a.Castle,3.2);
@@ -124,21 +124,21 @@ namespace ClickerSouls {
    // The door arch is 18 px wide, with a top from 228 at the edges to 214 mid-span. Accent tint is
    // weighted 0.35 at the top and loses 1/70 per row, so 14 rows down it is 0.15 and about 25 rows
    // down it reaches 0.
-   for(int i=0;i<18;i++){double t=i/17.0;int cap=(int)(228-Math.Sin(t*Math.PI)*14);for(int y=cap;y<254;y++)p.Set(168+i,y,Blend(Color.FromArgb(10,GlowLevels,12),a.Accent,Math.Max(0,.35-(y-cap)/70.0)));}
+   for(int i=0;i<18;i++){double t=i/17.0;int cap=(int)(228-Math.Sin(t*Math.PI)*14);for(int y=cap;y<254;y++)p.Set(168+i,y,Blend(Color.FromArgb(10,16,12),a.Accent,Math.Max(0,.35-(y-cap)/70.0)));}
    // A cross at the gable peak.
-   p.Rect(174,176,3,GlowLevels,Shade(g2,1.2));p.Rect(170,180,11,3,Shade(g2,1.2));
+   p.Rect(174,176,3,16,Shade(g2,1.2));p.Rect(170,180,11,3,Shade(g2,1.2));
    // Five dark slots 11 px apart along the chapel base.
    for(int i=0;i<5;i++)p.Rect(154+i*11,240,6,14,Shade(g2,0.55));
    // stumps
-   for(int i=0;i<20;i++){int x=r.Next(1440);int h=10+r.Next(26);p.Rect(x,254-h,3,h,Shade(tree,0.7));p.Rect(x,254-h,1,h,tree);p.Rect(x-1,254-h-2,5,2,Shade(tree,0.5));}
+   for(int i=0;i<20;i++){int x=r.Next(TileW);int h=10+r.Next(26);p.Rect(x,254-h,3,h,Shade(tree,0.7));p.Rect(x,254-h,1,h,tree);p.Rect(x-1,254-h-2,5,2,Shade(tree,0.5));}
    // twisted thorny stalks
-   for(int i=0;i<32;i++){int x=r.Next(1440);int h=26+r.Next(44);for(int y=0;y<h;y++){int w=y<h*0.3?5:3;int wob=(int)(Math.Sin(y*0.06+i)*4);p.Rect(x+wob,252-y,w,1,tree);}
+   for(int i=0;i<32;i++){int x=r.Next(TileW);int h=26+r.Next(44);for(int y=0;y<h;y++){int w=y<h*0.3?5:3;int wob=(int)(Math.Sin(y*0.06+i)*4);p.Rect(x+wob,252-y,w,1,tree);}
    // Still inside the stalk loop, using its x and h. This adds a cap and four thorn branches
    // alternating left and right, starting 50 to 90 percent up the stalk. Each branch is 6 to 19
    // pixels long, rises half a pixel per step and bends down after its midpoint.
    p.Rect(x-3,252-h,9,3,Shade(tree,0.7));for(int k=0;k<4;k++){int d=k%2==0?-1:1;int sy=252-(int)(h*(0.5+r.NextDouble()*0.4));for(int n=6+r.Next(14),j=0;j<n;j++)p.Rect(x+2+d*j,sy-j/2+(j>n/2?j/3:0),1,1,tree);}}
    // dark hanging streaks
-   for(int i=0;i<105;i++){int x=r.Next(1440);int w=8+r.Next(24);Color c=Shade(a.Body,0.55);for(int t=0;t<w;t++)p.Rect(x,196+t,1,1,Color.FromArgb(190,c));}
+   for(int i=0;i<105;i++){int x=r.Next(TileW);int w=8+r.Next(24);Color c=Shade(a.Body,0.55);for(int t=0;t<w;t++)p.Rect(x,196+t,1,1,Color.FromArgb(190,c));}
    // bridge arch
    int b=380;for(int i=0;i<90;i++){int cap=246-(int)(Math.Sin(i/89.0*Math.PI)*10);p.Rect(b+i,cap,1,3,Shade(tree,0.8));if(i%9==0)p.Rect(b+i,cap-10,1,10,Shade(tree,0.6));}
   }
@@ -148,14 +148,14 @@ namespace ClickerSouls {
   static void MidFrost(Px p,Area a,int seed){
    var r=new Random(seed*97+5);Color ice=Shade(a.Hill,1.25),snow=Blend(a.Accent,Color.White,.35);
    // ice cones (taller than wide)
-   for(int k=0;k<38;k++){int x=r.Next(1440);int h=42+r.Next(30);int y0=Horizon+2;
+   for(int k=0;k<38;k++){int x=r.Next(TileW);int h=42+r.Next(30);int y0=Horizon+2;
     // An 8-px stem under each cone, so the cone base sits 8 px above Horizon+2.
     p.Rect(x,y0-8,3,8,Shade(ice,0.6));
     // Width is 16*(1-t)*(1-0.3t)+1, so 17 at the base, 7 halfway up and 1 at the tip, centered on
     // x+1. Two of every nine rows are lighter, and every eleventh row gets a snow band.
     for(int i=0;i<h;i++){double t=(double)i/h;int w=(int)(16*(1-t)*(1-t*0.3))+1;Color c=i%9<2?Shade(ice,1.25):ice;p.Rect(x+1-w/2,y0-8-i,w,1,c);if(i%11==0)p.Rect(x+1-w/2,y0-8-i,w,1,Shade(snow,0.7));}}
    // leaning snow wisps
-   for(int k=0;k<28;k++){int x=r.Next(1440);int h=20+r.Next(38);int w=5+r.Next(7);
+   for(int k=0;k<28;k++){int x=r.Next(TileW);int h=20+r.Next(38);int w=5+r.Next(7);
     // Width narrows from w toward 0 and is clamped to 1. The wisp leans one pixel right every 6
     // rows, and rows wider than 2 get a bright left pixel.
     for(int i=0;i<h;i++){int wid=(int)(w*(1-(double)i/h));int wob=i/6;p.Rect(x+wob,254-i,Math.Max(1,wid),1,Color.FromArgb(210,snow));if(wid>2)p.Rect(x+wob,254-i,1,1,Color.FromArgb(230,Blend(snow,Color.White,.6)));}}
@@ -191,9 +191,9 @@ namespace ClickerSouls {
    // tall arched doorway
    for(int i=0;i<34;i++){double t=i/33.0;int cap=(int)(214-Math.Sin(t*Math.PI)*22);for(int y=cap;y<254;y++)p.Set(bx+42+i,y,Blend(Color.FromArgb(18,10,8),og,Math.Max(0,.5-(y-cap)/90.0)));}
    // Five pillars 34 px apart stand left of the nave.
-   for(int i=0;i<5;i++){int X=20+i*34;p.Rect(X,206,9,48,Shade(st,0.8));p.Rect(X,206,2,48,Shade(st,1.2));}
+   for(int i=0;i<5;i++){int x=20+i*34;p.Rect(x,206,9,48,Shade(st,0.8));p.Rect(x,206,2,48,Shade(st,1.2));}
    // low wall segments
-   for(int i=0;i<3;i++){int X=400+i*74;p.Rect(X,240,52,12,Shade(st,0.75));p.Rect(X,240,52,2,Shade(st,1.15));for(int j=0;j<52;j+=13)p.Rect(X+j,240,1,12,emb);}
+   for(int i=0;i<3;i++){int x=400+i*74;p.Rect(x,240,52,12,Shade(st,0.75));p.Rect(x,240,52,2,Shade(st,1.15));for(int j=0;j<52;j+=13)p.Rect(x+j,240,1,12,emb);}
   }
   /// <summary>
   /// Draws nested rib arches, skull heaps and slanted stakes, all from one Random.
@@ -208,9 +208,9 @@ namespace ClickerSouls {
     // 55, 48, 41, 34 and 27, and only the outermost uses the lighter bone color.
     for(int i=0;i<6;i++){int cap=i*5;int nh=h-i*7;if(nh<14)break;for(int j=0;j<=span-cap*2;j++){double t=(double)j/Math.Max(1,span-cap*2);int y=254-(int)(Math.Sin(t*Math.PI)*nh);p.Rect(x+cap+j,y,2,3,i==0?b:d);}}}
    // skull heaps
-   for(int i=0;i<60;i++){int x=r.Next(1440);int y=238+r.Next(14);int s=4+r.Next(4);p.Rect(x,y,s,s,b);p.Rect(x+1,y+1,1,2,Shade(a.GroundBot,0.6));p.Rect(x+s-2,y+1,1,2,Shade(a.GroundBot,0.6));p.Rect(x,y+s,s,1,d);}
+   for(int i=0;i<60;i++){int x=r.Next(TileW);int y=238+r.Next(14);int s=4+r.Next(4);p.Rect(x,y,s,s,b);p.Rect(x+1,y+1,1,2,Shade(a.GroundBot,0.6));p.Rect(x+s-2,y+1,1,2,Shade(a.GroundBot,0.6));p.Rect(x,y+s,s,1,d);}
    // leaning stakes with bone tips
-   for(int i=0;i<24;i++){int x=r.Next(1440);int h=26+r.Next(28);int slant=(r.Next(3)-1);for(int k=0;k<h;k++)p.Rect(x+k*slant/8,254-k,1,1,d);Tri3(p,x-2,254-h,x+3,254-h,x,254-h-8,b);}
+   for(int i=0;i<24;i++){int x=r.Next(TileW);int h=26+r.Next(28);int slant=(r.Next(3)-1);for(int k=0;k<h;k++)p.Rect(x+k*slant/8,254-k,1,1,d);Tri3(p,x-2,254-h,x+3,254-h,x,254-h-8,b);}
   }
   /// <summary>
   /// Draws random glowing slabs, then dotted wavy strands hanging from y=40.
@@ -219,9 +219,9 @@ namespace ClickerSouls {
    var r=new Random(seed*131+21);Color flame=Shade(a.Castle,5);
    // Each slab has a lit left column and top row, plus four accent cracks at random points inside
    // it.
-   for(int k=0;k<GlowLevels;k++){int x=r.Next(1440);int y=130+r.Next(90);int w=12+r.Next(20);int h=40+r.Next(70);p.Rect(x,y,w,h,flame);p.Rect(x,y,2,h,Blend(flame,a.Accent,.4));p.Rect(x,y,w,1,Blend(flame,a.Accent,.5));for(int i=0;i<4;i++)p.Rect(x+r.Next(w),y+r.Next(h),1,2+r.Next(6),Color.FromArgb(150,a.Accent));}
+   for(int k=0;k<16;k++){int x=r.Next(TileW);int y=130+r.Next(90);int w=12+r.Next(20);int h=40+r.Next(70);p.Rect(x,y,w,h,flame);p.Rect(x,y,2,h,Blend(flame,a.Accent,.4));p.Rect(x,y,w,1,Blend(flame,a.Accent,.5));for(int i=0;i<4;i++)p.Rect(x+r.Next(w),y+r.Next(h),1,2+r.Next(6),Color.FromArgb(150,a.Accent));}
    // 28 strands, each 40 to 159 px long, dotted every 3 px and swaying up to 3 px.
-   for(int i=0;i<28;i++){int x=r.Next(1440);for(int j=40+r.Next(120),k=0;k<j;k+=3){int s=(int)(Math.Sin(k*0.09+i)*3);p.Rect(x+s,40+k,2,2,Shade(flame,1.5));}}
+   for(int i=0;i<28;i++){int x=r.Next(TileW);for(int j=40+r.Next(120),k=0;k<j;k+=3){int s=(int)(Math.Sin(k*0.09+i)*3);p.Rect(x+s,40+k,2,2,Shade(flame,1.5));}}
   }
   /// <summary>
   /// Draws a 330-px curtain wall with seven keeps. Outer keeps are lowest, and they grow taller
@@ -238,7 +238,7 @@ namespace ClickerSouls {
    Keep(p,s,hi,lo,emb,win,ox-8,26,182,254,48,false);
    Keep(p,s,hi,lo,emb,win,ox+312,26,176,254,46,false);
    Keep(p,s,hi,lo,emb,win,ox+28,30,150,254,58,false);
-   Keep(p,s,hi,lo,emb,win,ox+274,30,GlowLevels*9,254,56,false);
+   Keep(p,s,hi,lo,emb,win,ox+274,30,144,254,56,false);
    Keep(p,s,hi,lo,emb,win,ox+72,34,106,254,66,false);
    Keep(p,s,hi,lo,emb,win,ox+226,34,100,254,64,false);
    // Passing true gives the hall taller lancets, 24 rather than 17.
@@ -252,9 +252,9 @@ namespace ClickerSouls {
    // The halo ring runs from radius 20 to 32 with alpha falling from 70 to 0.
    for(int dy=-32;dy<=32;dy++)for(int dx=-32;dx<=32;dx++){double d=Math.Sqrt(dx*dx+dy*dy);if(d<=20||d>32)continue;p.Over(cx+dx,cy+dy,Color.FromArgb((int)(70*(1-(d-20)/12)),win));}
    // great door: arch
-   for(int i=0;i<34;i++){double t=i/33.0;int cap=(int)(224-Math.Sin(t*Math.PI)*24);for(int y=cap;y<254;y++)p.Set(ox+GlowN+i,y,Blend(Color.FromArgb(8,5,12),win,Math.Max(0,.4-(y-cap)/80.0)));}
+   for(int i=0;i<34;i++){double t=i/33.0;int cap=(int)(224-Math.Sin(t*Math.PI)*24);for(int y=cap;y<254;y++)p.Set(ox+144+i,y,Blend(Color.FromArgb(8,5,12),win,Math.Max(0,.4-(y-cap)/80.0)));}
    // Door bars every 6 px, drawn over the arch.
-   for(int i=0;i<34;i+=6)p.Rect(ox+GlowN+i,200,2,54,Shade(s,1.5));
+   for(int i=0;i<34;i+=6)p.Rect(ox+144+i,200,2,54,Shade(s,1.5));
   }
   /// <summary>
   /// Draws a chapel: a 96-px nave, a gable, four lancets, a bell keep at ox+74 and a crenellated
@@ -265,7 +265,7 @@ namespace ClickerSouls {
    p.Rect(ox,196,96,58,s);p.Rect(ox,196,96,2,hi);
    // The gable apex sits 46 px above its base at ox+48.
    Tri3(p,ox-8,198,ox+104,198,ox+48,152,emb);
-   for(int i=0;i<4;i++)Lancet(p,ox+GlowLevels+i*20,212,6,20,win);
+   for(int i=0;i<4;i++)Lancet(p,ox+16+i*20,212,6,20,win);
    Keep(p,s,hi,lo,emb,win,ox+74,26,124,254,50,false);
    p.Rect(ox-26,232,24,22,s);p.Rect(ox-26,232,24,1,hi);
    // Annex merlons alternate 4 px higher.
@@ -280,14 +280,14 @@ namespace ClickerSouls {
    // Courses every 14 rows starting 13 below the top.
    for(int y=top+13;y<baseY;y+=14)p.Rect(x,y,w,1,Shade(c,.66));
    p.Rect(x-3,top-2,w+6,4,c);p.Rect(x-3,top-2,w+6,1,lit);
-   int spireH=spire;int baseW=w+6;
+   int baseW=w+6;
    // The spire narrows linearly from baseW to at least 1 over spire rows, centered on the cornice.
    // Its left third is lighter and every ninth row is darker. With w=26 and spire=48, row 24 is 16
    // px wide.
-   for(int i=0;i<spireH;i++){int width=(int)(baseW*(1-(double)i/spireH));if(width<1)width=1;int xx=x-3+(baseW-width)/2;p.Rect(xx,top-2-i,width,1,roof);p.Rect(xx,top-2-i,Math.Max(1,width/3),1,Shade(roof,2.1));if(i%9==0)p.Rect(xx,top-2-i,width,1,Shade(roof,.6));}
-   p.Rect(x+w/2,top-spireH-10,1,11,Shade(roof,2.4));p.Rect(x+w/2-2,top-spireH-7,5,1,Shade(roof,2.4));
+   for(int i=0;i<spire;i++){int width=(int)(baseW*(1-(double)i/spire));if(width<1)width=1;int xx=x-3+(baseW-width)/2;p.Rect(xx,top-2-i,width,1,roof);p.Rect(xx,top-2-i,Math.Max(1,width/3),1,Shade(roof,2.1));if(i%9==0)p.Rect(xx,top-2-i,width,1,Shade(roof,.6));}
+   p.Rect(x+w/2,top-spire-10,1,11,Shade(roof,2.4));p.Rect(x+w/2-2,top-spire-7,5,1,Shade(roof,2.4));
    // Only spires taller than 26 rows get two 5-px flanking turrets, each with a 12-row cap.
-   if(spire>26){for(int k=0;k<2;k++){int X=k==0?x-5:x+w+1;p.Rect(X,top+6,5,26,c);p.Rect(X,top+6,1,26,lit);for(int i=0;i<12;i++){int width=(int)(7*(1-i/12.0));p.Rect(X-1+(7-width)/2,top+5-i,Math.Max(1,width),1,roof);}}}
+   if(spire>26){for(int k=0;k<2;k++){int tx=k==0?x-5:x+w+1;p.Rect(tx,top+6,5,26,c);p.Rect(tx,top+6,1,26,lit);for(int i=0;i<12;i++){int width=(int)(7*(1-i/12.0));p.Rect(tx-1+(7-width)/2,top+5-i,Math.Max(1,width),1,roof);}}}
    // windows
    int n=Math.Max(1,(w-6)/20);int sx=n*20-8;
    // Rows step 38 px from top+24 while a row starts more than 20 px above baseY. For top=74 this
