@@ -69,7 +69,7 @@ namespace ClickerSouls
                 int by = baseY - (int)(top * (0.45 + 0.5 * rng.NextDouble()));
                 int dir = i % 2 == 0 ? -1 : 1;
                 int len = 8 + rng.Next(10);
-                int x = ox + (dir < 0 ? 1 : 1);
+                int x = ox + 1;
                 int y = by;
                 for (int t = 0; t < len; t++)
                 {
@@ -95,7 +95,7 @@ namespace ClickerSouls
         // --------------------------------------------------------------
         private static Bitmap MakeFore(Area a, int seed)
         {
-            Px p = new Px(1440, H, 2);
+            Px p = new Px(TileW, H, SS);
             // The multipliers differ from the other helpers' seeds, so this generator does not
             // produce the same sequence as Graves, DeadTree or Ruins for the same seed.
             Random rng = new Random(seed * 613 + 29);
@@ -125,7 +125,7 @@ namespace ClickerSouls
             // below.
             bool flagstone = a.Biome == Biome.Ramparts || a.Biome == Biome.Crypt || a.Biome == Biome.Cathedral;
 
-            for (int x = 0; x < 1440; x++)
+            for (int x = 0; x < TileW; x++)
             {
                 // the path wanders a little, the way a cart track does
                 int top = (int)(310 + 6 * Math.Sin(x * Math.PI * 2 / 640.0)
@@ -176,10 +176,10 @@ namespace ClickerSouls
                     // paving covers rows 314–373. These rows are fixed and do not follow the
                     // wandering edges the way the ruts do.
                     int y = 314 + row * 15;
-                    p.Rect(0, y, 1440, 1, joint);
+                    p.Rect(0, y, TileW, 1, joint);
                     // Odd courses start 14 columns in, half of the 28-column stone width, so the
                     // vertical joints alternate like brickwork.
-                    for (int x = (row % 2) * 14; x < 1440; x += 28)
+                    for (int x = (row % 2) * 14; x < TileW; x += 28)
                     {
                         p.Rect(x, y, 1, 15, joint);
                         // A highlight row is drawn one pixel inside each stone, just under its top
@@ -190,7 +190,7 @@ namespace ClickerSouls
             }
 
             // a row of kerb stones along the near side of the path
-            for (int x = 0; x < 1440; x += 23)
+            for (int x = 0; x < TileW; x += 23)
             {
                 // Only the long ±6 wave of the path's top edge is used here, so the 7-wide stones,
                 // placed every 23 columns, follow the broad curve and can sit a few rows off the
@@ -239,7 +239,7 @@ namespace ClickerSouls
             for (int i = 0; i < LightX.Length + 6; i++)
             {
                 bool nearLight = i < LightX.Length;
-                int cx = nearLight ? LightX[i] + 6 + rng.Next(26) - 13 : rng.Next(1440);
+                int cx = nearLight ? LightX[i] + 6 + rng.Next(26) - 13 : rng.Next(TileW);
                 int cy = 322 + rng.Next(52);
                 // Patches near a light are 26–45 wide and the others 14–33, each 4–7 rows tall.
                 int width = (nearLight ? 26 : 14) + rng.Next(20);
@@ -287,7 +287,7 @@ namespace ClickerSouls
             Color darkGrass = Shade(a.GroundTop, 0.5);
             for (int i = 0; i < 150; i++)
             {
-                int x = rng.Next(1440);
+                int x = rng.Next(TileW);
                 // This uses the same long-wave line as the kerb stones. Each clump grows from 3–9
                 // rows above it, along the kerb, or 62–71 rows below it, past the far side of the
                 // path.
@@ -360,7 +360,7 @@ namespace ClickerSouls
                     }
                     for (int i = 0; i < 150; i++)
                     {
-                        int x = rng.Next(1440), y = 264 + rng.Next(96), h = 6 + rng.Next(12);
+                        int x = rng.Next(TileW), y = 264 + rng.Next(96), h = 6 + rng.Next(12);
                         int lean = rng.Next(3) - 1;
                         // t * lean / 4 uses integer division, so a leaning reed shifts one column
                         // every four rows. For a 16-row reed that is at most 3 columns.
@@ -386,7 +386,7 @@ namespace ClickerSouls
                         p.Rect(x + 4, y, w - 8, 1, Shade(a.GroundTop, 1.7));
                     }
                     for (int i = 0; i < 60; i++)
-                        p.Rect(rng.Next(1440), 260 + rng.Next(100), 1 + rng.Next(3), 1,
+                        p.Rect(rng.Next(TileW), 260 + rng.Next(100), 1 + rng.Next(3), 1,
                                Color.FromArgb(140, a.Accent));
                     return;
 
@@ -394,7 +394,7 @@ namespace ClickerSouls
                     // wavy glowing trails and pale specks
                     for (int i = 0; i < 16; i++)
                     {
-                        int x = rng.Next(1440), y = 262 + rng.Next(96);
+                        int x = rng.Next(TileW), y = 262 + rng.Next(96);
                         int h = 10 + rng.Next(26);
                         // Trails go left or right at random. Their vertical wobble is
                         // sin(t·0.3)·3, truncated, so it stays within about three rows of the
@@ -409,7 +409,7 @@ namespace ClickerSouls
                         }
                     }
                     for (int i = 0; i < 40; i++)
-                        p.Rect(rng.Next(1440), 264 + rng.Next(92), 1 + rng.Next(2), 1, Shade(a.GroundBot, 1.6));
+                        p.Rect(rng.Next(TileW), 264 + rng.Next(92), 1 + rng.Next(2), 1, Shade(a.GroundBot, 1.6));
                     return;
 
                 case Biome.Bones:
@@ -424,7 +424,7 @@ namespace ClickerSouls
                         p.Rect(x - 1, y - 1, 2, 4, bone);
                         p.Rect(x + 9, y - 1, 2, 4, bone);
                     }
-                    for (int i = 0; i < 60; i++) p.Rect(rng.Next(1440), 262 + rng.Next(96), 1, 1,
+                    for (int i = 0; i < 60; i++) p.Rect(rng.Next(TileW), 262 + rng.Next(96), 1, 1,
                                                         Shade(a.GroundTop, 2.1));
                     return;
 
@@ -432,7 +432,7 @@ namespace ClickerSouls
                     // glowing wavy trails across the ground
                     for (int i = 0; i < 22; i++)
                     {
-                        int x = rng.Next(1440), y = 262 + rng.Next(96);
+                        int x = rng.Next(TileW), y = 262 + rng.Next(96);
                         int h = 8 + rng.Next(30);
                         // Unlike the Cathedral trails, these all run rightward and wobble by at
                         // most about two rows.
@@ -446,7 +446,7 @@ namespace ClickerSouls
                     // pale dust sweeps
                     for (int i = 0; i < 90; i++)
                     {
-                        int x = rng.Next(1440), y = 262 + rng.Next(96);
+                        int x = rng.Next(TileW), y = 262 + rng.Next(96);
                         p.Rect(x, y, 2 + rng.Next(4), 1, Color.FromArgb(110, a.Accent));
                     }
                     break;
@@ -640,8 +640,7 @@ namespace ClickerSouls
             int gap = span + 18;
 
             // two standing pillars
-            int arches = 2;
-            for (int ai = 0; ai < arches; ai++)
+            for (int ai = 0; ai < 2; ai++)
             {
                 int ax = ox + ai * gap;
                 // Only the second pillar can be shorter, by 0–25 rows. That is why the arch below
@@ -831,7 +830,7 @@ namespace ClickerSouls
         {
             // The overlay is a 64-row strip at the same width as the ground, filled with its own
             // seeded Random.
-            Px p = new Px(1440, 64, 2);
+            Px p = new Px(TileW, 64, SS);
             Random rng = new Random(seed * 917 + 3);
 
             // some stones and a little blown grass right at the front
@@ -840,7 +839,7 @@ namespace ClickerSouls
             {
                 // Blades start at y 30–55 and grow upward 5–13 rows. t * lean / 3 shifts a leaning
                 // blade one column every three rows.
-                int x = rng.Next(1440), y0 = 30 + rng.Next(26);
+                int x = rng.Next(TileW), y0 = 30 + rng.Next(26);
                 int len = 5 + rng.Next(9);
                 int lean = rng.Next(3) - 1;
                 for (int t = 0; t < len; t++)
@@ -848,7 +847,7 @@ namespace ClickerSouls
             }
             for (int i = 0; i < 50; i++)
             {
-                int x = rng.Next(1440), y = 40 + rng.Next(18);
+                int x = rng.Next(TileW), y = 40 + rng.Next(18);
                 int w = 9 + rng.Next(16), d = 6 + rng.Next(10);
                 // Each row's width is w − |t − d/2| / 2, so the mound is widest at its middle row
                 // and the rows share a left edge. For w 20 and d 10, row 0 is 18 wide and row 5 is
