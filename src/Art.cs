@@ -83,7 +83,7 @@ namespace ClickerSouls
             EnsureLayers(areaIdx);
             // Allocated once, at the same 1440 by 856 real size as RW by RH, in the premultiplied
             // format.
-            if (_composed == null) _composed = new Bitmap(W * 2, RH, System.Drawing.Imaging.PixelFormat.Format32bppPArgb);
+            if (_composed == null) _composed = new Bitmap(RW, RH, System.Drawing.Imaging.PixelFormat.Format32bppPArgb);
             // The composed frame is repainted only when the area changes or the scroll moves by
             // more than 0.01; otherwise the previous frame is reused unchanged.
             if (_composedArea != areaIdx || Math.Abs(_composedAt - worldX) > 0.01f)
@@ -190,12 +190,12 @@ namespace ClickerSouls
                 R(g, Af(0.09 + dep * 0.17, i % 4 == 0 ? a.Light : a.Fog), x, y, sx, sx);
             }
             // Lanterns / lamp warmth per world: two tiles repeat every 1440.
-            float wx = worldX % 1440f; if (wx < 0) wx += 1440f;
+            float wx = worldX % TileW; if (wx < 0) wx += TileW;
             // The lamp set is drawn twice, one tile apart, so lamps near the wrap seam appear from
             // both sides.
             for (int tile = 0; tile < 2; tile++)
             {
-                float baseX = tile == 0 ? 0 : 1440;
+                float baseX = tile == 0 ? 0 : TileW;
                 for (int i = 0; i < LightX.Length; i++)
                 {
                     float x = LightX[i] - wx + baseX;
@@ -216,7 +216,7 @@ namespace ClickerSouls
                 // Centred on the scrolled light position dx, sized from the light's radius.
                 Glow(g, Color.FromArgb(190, 40, 44), dx, _moonY, _moonR * 1.9f, _moonR * 1.7f, 72);
                 // A full-screen crimson tint at alpha 30.
-                R(g, Color.FromArgb(30, 168, 32, 38), 0, 0, 720, H);
+                R(g, Color.FromArgb(30, 168, 32, 38), 0, 0, W, H);
             }
             // Dark birds flapping across the sky.
             if (a.Biome != Biome.Frost && a.Biome != Biome.Abyss)
@@ -430,13 +430,13 @@ namespace ClickerSouls
 
         /// <summary>Foreground silhouettes (nearest parallax, fastest scroll) — drawn after the
         /// figures so they sit in front.</summary>
-        public static void DrawForeground(System.Drawing.Graphics g, float worldX)
+        public static void DrawForeground(Graphics g, float worldX)
         {
             // Nothing is drawn until EnsureLayers has built the overlay.
             if (_over == null) return;
             // Scrolls at 1.35 times worldX, faster than the fore layer's 1.0, so these silhouettes
             // read as nearest.
-            float off = (worldX * 1.35f) % 1440f; if (off < 0) off += 1440f;
+            float off = (worldX * 1.35f) % TileW; if (off < 0) off += TileW;
             int sx = (int)(off * SS);
             // Bottom-aligns the overlay with the canvas, so a shorter overlay bitmap still sits on
             // the floor.
@@ -466,8 +466,8 @@ namespace ClickerSouls
         {
             // The offset is wrapped into [0, 1440) display pixels, with a fix for negatives, then
             // scaled to real pixels.
-            float o = off % 1440f;
-            if (o < 0) o += 1440f;
+            float o = off % TileW;
+            if (o < 0) o += TileW;
             int sx = (int)(o * SS);
             // The same two-part crop as DrawForeground: the tail of the tile first, then its head
             // fills any columns still short of RW.
@@ -484,7 +484,7 @@ namespace ClickerSouls
         {
             // band and skyBot are in real rows. The gradient reaches SkyBot at real row 540 and
             // holds that colour down to 592.
-            var p = new Px(W * 2, H, 2);
+            var p = new Px(TileW, H, SS);
             int band = 296 * p.S, skyBot = 270 * p.S;
             for (int y = 0; y < band; y++)
             {
@@ -500,7 +500,7 @@ namespace ClickerSouls
             int n = a.Biome == Biome.Abyss ? 460 : a.Biome == Biome.Cathedral ? 60 : 240;
             for (int i = 0; i < n; i++)
             {
-                int x = rng.Next(1440), y = rng.Next(216), al = 30 + rng.Next(190);
+                int x = rng.Next(TileW), y = rng.Next(216), al = 30 + rng.Next(190);
                 p.Over(x, y, Color.FromArgb(al, 255, 250, 236));
                 // One star in 14 gets four neighbours at a third of its alpha.
                 if (rng.Next(14) == 0) // a few soft specks: sparse-dither 5-point blur
@@ -524,7 +524,7 @@ namespace ClickerSouls
                 // Abyss scales it by 0.45 more, so the clouds thin out downward.
                 float density = (float)(1 - f) * 0.78f + 0.30f;
                 float ang = d * 0.85f + seed * 37;
-                for (int nx = 0; nx < 1440; nx++)
+                for (int nx = 0; nx < TileW; nx++)
                 {
                     float dn = Px.Fbm(nx * 0.35555556f + seed * 53, ang) * density * si;
                     // Noise below 0.30 leaves the pixel untouched. core ramps opacity from 0 to 1
@@ -551,7 +551,7 @@ namespace ClickerSouls
             // Soft bloom behind the sun.
             if (a.Biome != Biome.Abyss)
                 for (int d = 0; d < ar; d++)
-                    for (int nx = 0; nx < 1440; nx++)
+                    for (int nx = 0; nx < TileW; nx++)
                     {
                         // An elliptical falloff, with x distances scaled by 0.8 and y by 1.5,
                         // normalised to radius 340. Alpha is 88 × (1 − t)²: 88 at the sun and
@@ -618,7 +618,7 @@ namespace ClickerSouls
                 // two sines.
                 int amp = 40 + ribbon * 26;
                 Color c = Blend(a.Accent, a.Moon, ribbon * 0.2);
-                for (int x = 0; x < 1440; x++)
+                for (int x = 0; x < TileW; x++)
                 {
                     int y = amp + (int)(18 * Math.Sin(x * 0.011 + ph) + 7 * Math.Sin(x * 0.031 + ph * 2));
                     // Width ranges 6 to 26, so the division below never sees zero.
@@ -639,7 +639,7 @@ namespace ClickerSouls
         {
             for (int s = 0; s < 5; s++)
             {
-                int bx = rng.Next(1440);
+                int bx = rng.Next(TileW);
                 for (int y = 250; y > 10; y--)
                 {
                     // Each stack rises from row 250 to row 11. Width grows by one pixel for every
@@ -649,7 +649,7 @@ namespace ClickerSouls
                     // Alpha falls from 40 at the base to 11 at the top.
                     int al = Math.Max(0, 40 - (250 - y) / 8);
                     for (int d = -w / 2; d <= w / 2; d++)
-                        if ((d + y & 1) == 0) p.Over(((bx + sway + d) % 1440 + 1440) % 1440, y, Color.FromArgb(al, 22, 14, 12));
+                        if ((d + y & 1) == 0) p.Over(((bx + sway + d) % TileW + TileW) % TileW, y, Color.FromArgb(al, 22, 14, 12));
                 }
             }
         }
@@ -663,7 +663,7 @@ namespace ClickerSouls
                 // 180 and 14 at row 289.
                 int al = (int)(48 * (1 - Math.Abs(y - 240) / 70.0));
                 if (al <= 0) continue;
-                for (int x = 0; x < 1440; x++)
+                for (int x = 0; x < TileW; x++)
                     if ((x + y & 1) == 0) p.Over(x, y, Color.FromArgb(al, a.Accent));
             }
         }
@@ -709,7 +709,7 @@ namespace ClickerSouls
         /// <summary>Deep layer: distant ridgeline with towers and spires; floating slabs in the abyss.</summary>
         static Bitmap MakeDeep(Area a, int seed)
         {
-            var p = new Px(W * 2, H, 2);
+            var p = new Px(TileW, H, SS);
             // The seed differs from the sky's, so the same area index gives an unrelated pattern.
             var rng = new Random(seed * 211 + 37);
             // Colours are blended 68% toward the sky bottom, so the deep layer sits mostly in the
@@ -721,12 +721,12 @@ namespace ClickerSouls
                 {
                     // Abyss gets five floating slabs in place of a ridgeline, each with a 1-pixel
                     // lighter left edge.
-                    int cx = rng.Next(1440), by = 96 + rng.Next(80), sp = 8 + rng.Next(14), sh = 60 + rng.Next(90);
+                    int cx = rng.Next(TileW), by = 96 + rng.Next(80), sp = 8 + rng.Next(14), sh = 60 + rng.Next(90);
                     p.Rect(cx, by, sp, sh, col); p.Rect(cx, by, 1, sh, col2);
                 }
                 return Air(p, a, 0.58, 0.74, 0.05);
             }
-            for (int x = 0; x < 1440; x++)
+            for (int x = 0; x < TileW; x++)
             {
                 // Three summed sines (periods 583, 251, 97) put the crest between about rows 92
                 // and 212.
@@ -740,7 +740,7 @@ namespace ClickerSouls
             int nn = a.Biome == Biome.Marsh ? 5 : 12;
             for (int i = 0; i < nn; i++)
             {
-                int cx = rng.Next(1440), hh = 40 + rng.Next(64), ww = 6 + rng.Next(7);
+                int cx = rng.Next(TileW), hh = 40 + rng.Next(64), ww = 6 + rng.Next(7);
                 // Each tower runs 60 rows below row 176 so its base sinks into the ridge. A spire
                 // 4 pixels wider caps it.
                 p.Rect(cx, 176 - hh, ww, hh + 60, col); p.Rect(cx, 176 - hh, 1, hh + 60, col2);
@@ -752,7 +752,7 @@ namespace ClickerSouls
         /// <summary>Far layer: own ridgeline per world.</summary>
         static Bitmap MakeFar(Area a, int seed)
         {
-            var p = new Px(W * 2, H, 2);
+            var p = new Px(TileW, H, SS);
             Color col = Blend(a.Far, a.SkyBot, 0.42), col2 = a.Far;
             if (a.Biome == Biome.Abyss)
             {
@@ -761,7 +761,7 @@ namespace ClickerSouls
                 {
                     // Abyss gets nine floating islands with a brighter top line and hanging roots
                     // every 3 columns.
-                    int cx = rng.Next(1440), by = 120 + rng.Next(120), sp = 18 + rng.Next(46), sh = 10 + rng.Next(30);
+                    int cx = rng.Next(TileW), by = 120 + rng.Next(120), sp = 18 + rng.Next(46), sh = 10 + rng.Next(30);
                     p.Rect(cx, by, sp, sh, col); p.Rect(cx, by, sp, 1, Shade(col, 1.5));
                     for (int d = 0; d < sp; d += 3) p.Rect(cx + d, by + sh, 1, 2 + rng.Next(9), Shade(col, 0.7));
                 }
@@ -769,7 +769,7 @@ namespace ClickerSouls
             }
             // Frost and Bones use 1.9 times the main ridge amplitude for a mountain range.
             bool range = a.Biome == Biome.Frost || a.Biome == Biome.Bones;
-            for (int x = 0; x < 1440; x++)
+            for (int x = 0; x < TileW; x++)
             {
                 double amp = range ? 1.9 : 1;
                 int y = (int)(186 + 26 * amp * Math.Sin(x * Math.PI * 2 / 640) + 13 * Math.Sin(x * Math.PI * 2 / 213 + 1.1) + 6 * Math.Sin(x * Math.PI * 2 / 91 + 2.3));
@@ -784,7 +784,7 @@ namespace ClickerSouls
             }
             // Horizon haze so the crest doesn't read as a hard skyline.
             for (int k = 0; k < 26; k++)
-            { Color h = Color.FromArgb(46 - k, a.Fog); for (int x = 0; x < 1440; x++) if ((x + k * 3 & 3) != 3) p.Over(x, 230 + k, h); }
+            { Color h = Color.FromArgb(46 - k, a.Fog); for (int x = 0; x < TileW; x++) if ((x + k * 3 & 3) != 3) p.Over(x, 230 + k, h); }
             // Rows 230 to 255 get fog at alpha 46 falling to 21, each skipping one pixel in four.
             return Air(p, a, 0.30, 0.50, 0.08);
         }
@@ -792,7 +792,7 @@ namespace ClickerSouls
         /// <summary>Mid layer: own clutter and spires per world, then the shared props.</summary>
         static Bitmap MakeMid(Area a, int seed)
         {
-            var p = new Px(W * 2, H, 2);
+            var p = new Px(TileW, H, SS);
             // Any biome not listed falls through to the graveyard clutter.
             switch (a.Biome)
             {
