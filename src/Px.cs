@@ -23,7 +23,6 @@ namespace ClickerSouls
         /// Fbm coordinates wrap at this size, so noise sampled past the edge continues seamlessly.
         /// </summary>
         public const int NTileSize = 512;
-        private const int NTile = NTileSize; // 512x512 tiling noise
         private readonly int _w, _h;   // real (pixel) size
         private readonly int _vw, _vh; // virtual (art) size
         private readonly int _s;       // scale from virtual to real pixels
@@ -207,15 +206,15 @@ namespace ClickerSouls
         private static void EnsureFbm()
         {
             if (_fbm != null) return;
-            _fbm = new float[NTile * NTile];
+            _fbm = new float[NTileSize * NTileSize];
             for (int oct = 0; oct < 5; oct++)
             {
                 // Five octaves of 8, 16, 32, 64 and 128 cells across the tile, each with half the
                 // amplitude of the one before.
                 int cells = 8 << oct;
-                float cell = NTile / (float)cells;
+                float cell = NTileSize / (float)cells;
                 float amp = 1f / (1 << oct);
-                for (int y = 0; y < NTile; y++)
+                for (int y = 0; y < NTileSize; y++)
                 {
                     float fy = y / cell; int y0 = (int)fy; float ty = fy - y0;
                     // Smoothstep easing, so the value changes with no visible crease at the
@@ -224,7 +223,7 @@ namespace ClickerSouls
                     // Lattice coordinates wrap modulo the cell count, so the last column blends
                     // back into the first and the 512 tile repeats seamlessly.
                     int y0c = y0 % cells, y1c = (y0 + 1) % cells;
-                    for (int x = 0; x < NTile; x++)
+                    for (int x = 0; x < NTileSize; x++)
                     {
                         float fx = x / cell; int x0 = (int)fx; float tx = fx - x0;
                         tx = tx * tx * (3 - 2 * tx);
@@ -234,7 +233,7 @@ namespace ClickerSouls
                         // Bilinear blend of the four corner values, written as a + (b - a)tx + (c
                         // - a)ty + (a - b - c + d)tx·ty.
                         float v = v00 + (v10 - v00) * tx + (v01 - v00) * ty + (v00 - v10 - v01 + v11) * tx * ty;
-                        _fbm[y * NTile + x] += v * amp;
+                        _fbm[y * NTileSize + x] += v * amp;
                     }
                 }
             }
@@ -251,14 +250,14 @@ namespace ClickerSouls
             EnsureFbm();
             // Float % keeps the sign, so a negative remainder is shifted up: u = -1.5 becomes
             // 510.5.
-            u = u % NTile; if (u < 0) u += NTile;
-            v = v % NTile; if (v < 0) v += NTile;
+            u = u % NTileSize; if (u < 0) u += NTileSize;
+            v = v % NTileSize; if (v < 0) v += NTileSize;
             int x = (int)u, y = (int)v;
             float tx = u - x, ty = v - y;
             // The right and bottom neighbours wrap to column and row 0 at the tile edge.
-            int x1 = (x + 1) % NTile, y1 = (y + 1) % NTile;
-            float a = _fbm[y * NTile + x], b = _fbm[y * NTile + x1];
-            float c = _fbm[y1 * NTile + x], d = _fbm[y1 * NTile + x1];
+            int x1 = (x + 1) % NTileSize, y1 = (y + 1) % NTileSize;
+            float a = _fbm[y * NTileSize + x], b = _fbm[y * NTileSize + x1];
+            float c = _fbm[y1 * NTileSize + x], d = _fbm[y1 * NTileSize + x1];
             return a + (b - a) * tx + (c - a) * ty + (a - b - c + d) * tx * ty;
         }
 
@@ -299,9 +298,9 @@ namespace ClickerSouls
             EnsureFbm();
             // Sets the noise step per real pixel so the 512 tile repeats "repeats" times across
             // the width. The same step is used vertically to keep the grain square.
-            float r = NTile * repeats / (float)_w;
+            float r = NTileSize * repeats / (float)_w;
             // Different seeds start at different places in the shared noise tile.
-            float ox = (seed * 97) % NTile, oy = (seed * 61) % NTile;
+            float ox = (seed * 97) % NTileSize, oy = (seed * 61) % NTileSize;
             for (int y = 0; y < _h; y++)
             {
                 int row = y * _w;
