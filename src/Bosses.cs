@@ -5,7 +5,6 @@
  * essence.
  */
 using System;
-using System.Drawing.Drawing2D;
 
 namespace ClickerSouls
 {

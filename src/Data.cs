@@ -248,7 +248,7 @@ namespace ClickerSouls
                 if (f.Length > 7) { int e = int.Parse(f[7], c); it.Element = (e < 0 || e >= Essences.All.Length) ? Essence.None : (Essence)e; }
                 // A slot outside 0 to 4 rejects the whole item. Because this check runs after
                 // parsing, a bad slot and a bad number both end as null.
-                if ((int)it.Slot < 0 || (int)it.Slot >= 5) return null;
+                if ((int)it.Slot < 0 || (int)it.Slot >= GameState.Slots) return null;
                 return it;
             }
             catch { return null; }
@@ -376,7 +376,7 @@ namespace ClickerSouls
         public static Item Roll(Random rng, int stage, Rarity r)
         {
             // The slot is drawn uniformly from the five slots 0 to 4.
-            return Roll(rng, stage, r, (Slot)rng.Next(5));
+            return Roll(rng, stage, r, (Slot)rng.Next(GameState.Slots));
         }
         public static Item Roll(Random rng, int stage, Rarity r, Slot slot)
         {
