@@ -314,10 +314,10 @@ namespace ClickerSouls
                     // n is in -0.5..0.5, so the channel factor ranges over 1 ± strength: strength
                     // 0.2 scales colours by 0.8 to 1.2.
                     double f = 1 + n * 2 * strength;
-                    int R = (int)(((c >> 16) & 255) * f); if (R > 255) R = 255; if (R < 0) R = 0;
-                    int G = (int)(((c >> 8) & 255) * f); if (G > 255) G = 255; if (G < 0) G = 0;
-                    int B = (int)((c & 255) * f); if (B > 255) B = 255; if (B < 0) B = 0;
-                    _buf[row + x] = (a << 24) | (R << 16) | (G << 8) | B;
+                    int nr = (int)(((c >> 16) & 255) * f); if (nr > 255) nr = 255; if (nr < 0) nr = 0;
+                    int ng = (int)(((c >> 8) & 255) * f); if (ng > 255) ng = 255; if (ng < 0) ng = 0;
+                    int nb = (int)((c & 255) * f); if (nb > 255) nb = 255; if (nb < 0) nb = 0;
+                    _buf[row + x] = (a << 24) | (nr << 16) | (ng << 8) | nb;
                 }
             }
         }
