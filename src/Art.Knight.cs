@@ -215,7 +215,7 @@ namespace ClickerSouls
 
         #region Plate anatomy — cuirass form, rim glint, knee solve, tiered legs
 
-        // one pauldron bell, closed into a path: top edge -> outer dome down to the tip -> the lower edge
+        // the cuirass outline as one bell, closed into a path: top edge -> outer dome down to the tip -> the lower edge
         // -> back up the other side. top = shoulder top; bot = tip height; fore scales the bell's reach.
         private static GraphicsPath CuirassForm(float lx, float top, float bot, float bw, float fore)
         {
